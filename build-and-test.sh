@@ -7,11 +7,12 @@ cd "$(dirname "$0")"
 dotnet build RenvoNo.sln -c Debug || exit 1
 
 if [ -z "${DISPLAY:-}" ]; then
-    export DISPLAY=:97
-    Xvfb "$DISPLAY" -screen 0 1280x1024x24 >/dev/null 2>&1 &
+    exec 3>"$(mktemp)"
+    Xvfb -displayfd 3 -screen 0 1280x1024x24 >/dev/null 2>&1 &
     xvfb_pid=$!
     trap 'kill $xvfb_pid 2>/dev/null' EXIT
-    sleep 2
+    for i in $(seq 50); do [ -s /proc/self/fd/3 ] && break; sleep 0.2; done
+    export DISPLAY=":$(head -1 /proc/self/fd/3)"
 fi
 
 runner="$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe"
