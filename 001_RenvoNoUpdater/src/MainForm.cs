@@ -130,7 +130,7 @@ namespace RenvoNoUpdater
             {
                 foreach (var info in this.applyFileInfoList)
                 {
-                    var srcFilePath = this.extractDir + "\\" + info.FilePath;
+                    var srcFilePath = Path.Combine(this.extractDir, info.FilePath);
                     var dstFilePath = info.FilePath;
 
                     var dstDir = Path.GetDirectoryName(dstFilePath);
@@ -163,7 +163,7 @@ namespace RenvoNoUpdater
                         throw new Exception("適用対象ファイルのパスが不正です。");
                     }
 
-                    var srcFilePath = this.extractDir + "\\" + info.FilePath;
+                    var srcFilePath = Path.Combine(this.extractDir, info.FilePath);
                     var dstFilePath = info.FilePath;
                     var srcFileHash = this.GetMD5FromFile(srcFilePath);
 
@@ -208,7 +208,7 @@ namespace RenvoNoUpdater
 
         private static bool IsUnderDirectory(string baseDir, string relativePath)
         {
-            var basePath = Path.GetFullPath(baseDir).TrimEnd('\\') + "\\";
+            var basePath = Path.GetFullPath(baseDir).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
             var fullPath = Path.GetFullPath(Path.Combine(baseDir, relativePath));
 
             return fullPath.StartsWith(basePath, StringComparison.OrdinalIgnoreCase);
@@ -260,7 +260,7 @@ namespace RenvoNoUpdater
         {
             try
             {
-                this.fileArchive = this.dirTmpUpdate + "\\" + "download.zip";
+                this.fileArchive = Path.Combine(this.dirTmpUpdate, "download.zip");
 
                 using (var fs = new FileStream(this.fileArchive, FileMode.Create, FileAccess.Write))
                 {
@@ -311,7 +311,7 @@ namespace RenvoNoUpdater
 
                 for (var i = 0; i < 100; i++)
                 {
-                    this.dirTmpUpdate = "tmp" + @"\" + DateTime.Now.Ticks;
+                    this.dirTmpUpdate = Path.Combine("tmp", DateTime.Now.Ticks.ToString());
 
                     if (Directory.Exists(this.dirTmpUpdate))
                     {
@@ -365,7 +365,7 @@ namespace RenvoNoUpdater
                         {
                             this.newFileInfoList.Add(new UpdateFileInfo()
                             {
-                                FilePath = values[0].Replace("/", "\\"),
+                                FilePath = values[0].Replace('/', Path.DirectorySeparatorChar),
                                 Type = values[1],
                                 Hash = values[2]
                             });
