@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Text;
 using System.Threading;
-using FNF.Utility;
 using System.Windows.Forms;
 using System.IO;
 using System.Security.Cryptography;
@@ -85,7 +84,7 @@ namespace Plugin_BouyomiBridge
             string strConfigure = strVoiceType + "_V" + volume + "_S" + speed + "_T" + tone;
 
             string fileName = GetTextHash(strConfigure +"_"+ text) + ".wav";
-            string filePath = dirCache + "\\" + fileName;
+            string filePath = Path.Combine(dirCache, fileName);
 
             // A cache hit skips synthesis entirely.
             if (File.Exists(filePath))
