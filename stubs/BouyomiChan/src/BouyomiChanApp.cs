@@ -1,6 +1,5 @@
 // Stands in for BouyomiChan: the FNF.BouyomiChanApp types that plug-ins compile against.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
