@@ -1,5 +1,4 @@
 using System;
-using FFXIVLibrary;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
