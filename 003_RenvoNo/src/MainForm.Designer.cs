@@ -90,7 +90,7 @@ namespace RenvoNo
             this.lbMonitorStatus.ForeColor = System.Drawing.Color.Red;
             this.lbMonitorStatus.Location = new System.Drawing.Point(66, 19);
             this.lbMonitorStatus.Name = "lbMonitorStatus";
-            this.lbMonitorStatus.Size = new System.Drawing.Size(142, 12);
+            this.lbMonitorStatus.Size = new System.Drawing.Size(142, 16);
             this.lbMonitorStatus.TabIndex = 1;
             this.lbMonitorStatus.Text = "FF14未起動";
             // 

@@ -474,6 +474,7 @@ namespace RenvoNo
                     // The file is opened in append mode, so restarting on the same day continues
                     // the file rather than overwriting it. If the open fails, logFile becomes
                     // empty and the next batch retries the whole block.
+                    Directory.CreateDirectory(Path.GetDirectoryName(pathLog));
                     logSW = new StreamWriter(pathLog, true, Encoding.UTF8);
                     logFile = pathLog;
                 }
