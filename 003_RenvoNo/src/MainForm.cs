@@ -498,7 +498,7 @@ namespace RenvoNo
                     {
                         // When the map is empty, every entry at or after lastWriteGameTime is
                         // written.
-                        if (lastMessageMap.Count == 0 || !lastMessageMap.ContainsKey(log.Name + "\t" + log.RawMessage))
+                        if (lastMessageMap.Count == 0 || log.Time > lastWriteGameTime || !lastMessageMap.ContainsKey(log.Name + "\t" + log.RawMessage))
                         {
                             try { logSW.WriteLine(log.Time + "\t" + log.LogType0 + "\t" + log.LogType1 + "\t" + log.Name + "\t" + log.RawMessage); }
                             catch (System.Exception) { }

@@ -16,6 +16,8 @@ using Xunit;
 
 namespace RenvoNo.Tests.Updater
 {
+    using MainForm = RenvoNoUpdater.MainForm;
+
     /// <summary>
     /// The updater's job under MainForm's own steps: the current folder is a temp target folder, the archive is
     /// root/pkg zipped and served on 127.0.0.1, and every message box the form shows is read and closed by a timer.
