@@ -474,6 +474,7 @@ namespace RenvoNo
                     // The file is opened in append mode, so restarting on the same day continues
                     // the file rather than overwriting it. If the open fails, logFile becomes
                     // empty and the next batch retries the whole block.
+                    Directory.CreateDirectory(Path.GetDirectoryName(pathLog));
                     logSW = new StreamWriter(pathLog, true, Encoding.UTF8);
                     logFile = pathLog;
                 }
@@ -497,7 +498,7 @@ namespace RenvoNo
                     {
                         // When the map is empty, every entry at or after lastWriteGameTime is
                         // written.
-                        if (lastMessageMap.Count == 0 || !lastMessageMap.ContainsKey(log.Name + "\t" + log.RawMessage))
+                        if (lastMessageMap.Count == 0 || log.Time > lastWriteGameTime || !lastMessageMap.ContainsKey(log.Name + "\t" + log.RawMessage))
                         {
                             try { logSW.WriteLine(log.Time + "\t" + log.LogType0 + "\t" + log.LogType1 + "\t" + log.Name + "\t" + log.RawMessage); }
                             catch (System.Exception) { }
