@@ -10,6 +10,8 @@ using Xunit;
 
 namespace RenvoNo.Tests.Calvivel
 {
+    using Utility = global::Calvivel.View.ExListView.Utility;
+
     /// <summary>
     /// The library's controls inside a shown form, and its settings and text helpers.
     /// </summary>

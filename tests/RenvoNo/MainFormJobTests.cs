@@ -139,7 +139,7 @@ namespace RenvoNo.Tests.RenvoNo
             h.AnswerMessageBox();
             Harness.Wait(() => 1 == h.On(() => h.Form.Config.AlarmList.Count));
 
-            Configure saved = Calvivel.Lib.Configure.AbstractConfigure.LoadXMLConfigure<Configure>("data/config.xml");
+            Configure saved = global::Calvivel.Lib.Configure.AbstractConfigure.LoadXMLConfigure<Configure>("data/config.xml");
             AlarmData kept = saved.AlarmList.Single();
             Assert.Equal(new object[] { "a2", false, "hello", "say" }, new object[] { kept.Name, kept.Enabled, kept.MessageCondition, kept.MessageTypeList.Single() });
             Assert.Same(a, h.On(() => h.Form.Config.AlarmList.Single()));
@@ -179,7 +179,7 @@ namespace RenvoNo.Tests.RenvoNo
             });
             h.Close();
 
-            Configure saved = Calvivel.Lib.Configure.AbstractConfigure.LoadXMLConfigure<Configure>("data/config.xml");
+            Configure saved = global::Calvivel.Lib.Configure.AbstractConfigure.LoadXMLConfigure<Configure>("data/config.xml");
             Assert.Equal(new object[] { true, true, 50123 }, new object[] { saved.IsInTaskTray, saved.IsMonitorOnStart, saved.BouyomiPort });
             Assert.StartsWith("100,120,", saved.RectMainWindow);
 

@@ -115,7 +115,7 @@ namespace RenvoNo.Tests.RenvoNo
         [Fact]
         public void Configure_FirstLoadSavesDefaults_LaterLoadsKeepChanges()
         {
-            Configure config = Calvivel.Lib.Configure.AbstractConfigure.LoadXMLConfigure<Configure>(Consts.FILE_CONFIG);
+            Configure config = global::Calvivel.Lib.Configure.AbstractConfigure.LoadXMLConfigure<Configure>(Consts.FILE_CONFIG);
             Assert.True(File.Exists(Path.Combine(h.Dir, "data", "config.xml")));
             Assert.Equal(new object[] { "data/config.xml", 50001, "", false, 0 },
                 new object[] { config.FilePath, config.BouyomiPort, config.BouyomiPath, config.IsSaveLog, config.AlarmList.Count });
@@ -123,7 +123,7 @@ namespace RenvoNo.Tests.RenvoNo
             config.IsSaveLog = true;
             config.AlarmList.Add(new AlarmData { Name = "r" });
             config.SaveXMLConfigure();
-            config = Calvivel.Lib.Configure.AbstractConfigure.LoadXMLConfigure<Configure>(Consts.FILE_CONFIG);
+            config = global::Calvivel.Lib.Configure.AbstractConfigure.LoadXMLConfigure<Configure>(Consts.FILE_CONFIG);
             Assert.Equal(new object[] { "data/config.xml", true, "r" }, new object[] { config.FilePath, config.IsSaveLog, config.AlarmList.Single().Name });
         }
     }
