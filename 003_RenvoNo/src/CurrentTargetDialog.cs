@@ -5,6 +5,8 @@ using System.Timers;
 using System.Drawing.Drawing2D;
 using System.Threading;
 using System.Windows.Forms;
+using ActorEntity = Sharlayan.Core.ActorItem;
+using TargetEntity = Sharlayan.Core.TargetInfo;
 
 namespace RenvoNo
 {

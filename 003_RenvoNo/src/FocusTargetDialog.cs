@@ -8,6 +8,8 @@ using System.Drawing.Drawing2D;
 using System.Threading;
 using System.Timers;
 using System.Windows.Forms;
+using ActorEntity = Sharlayan.Core.ActorItem;
+using TargetEntity = Sharlayan.Core.TargetInfo;
 
 namespace RenvoNo
 {
@@ -339,7 +341,7 @@ namespace RenvoNo
                     g.FillRectangle(bgBrush, rect_MainField);
                     g.DrawRectangle(borderPen, rect_MainField);
 
-                    TargetEntity target = null;
+                    ActorEntity target = null;
                     // With no focus target the name shows "(no data)" and the HP and distance text
                     // is skipped.
                     if (targetInfo != null && targetInfo.FocusTarget != null) { target = targetInfo.FocusTarget; }

@@ -10,5 +10,21 @@ namespace RenvoNo
         public Process Process { get; set; }
 
         public bool IsWin64 { get; set; }
+
+        /// <summary>
+        /// The game process's id, for callers that compare it as a Process.
+        /// </summary>
+        public int Id
+        {
+            get { return this.Process.Id; }
+        }
+
+        /// <summary>
+        /// Lets callers that hold the game process as a Process take it directly; null stays null.
+        /// </summary>
+        public static implicit operator Process(ProcessData data)
+        {
+            return data == null ? null : data.Process;
+        }
     }
 }
