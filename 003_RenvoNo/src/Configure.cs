@@ -83,5 +83,40 @@ namespace RenvoNo
             RectMainWindow = "";
             AlarmList = new List<AlarmData>();
         }
+
+        /// <summary>
+        /// ウィジェットの拡大率（％、100で等倍）
+        /// </summary>
+        public int WidgetScale { get; set; } = 100;
+
+        /// <summary>
+        /// ウィジェットの不透明度（％）
+        /// </summary>
+        public int WidgetOpacity { get; set; } = 100;
+
+        /// <summary>
+        /// ウィジェットの配色パターン（Consts.COLOR_PATTERN_*）
+        /// </summary>
+        public int ColorPattern { get; set; } = Consts.COLOR_PATTERN_BLACK1;
+
+        /// <summary>
+        /// カレントターゲット画面の位置と大きさ
+        /// </summary>
+        public string RectCurrentTargetWindow { get; set; } = "";
+
+        /// <summary>
+        /// フォーカスターゲット画面の位置と大きさ
+        /// </summary>
+        public string RectFocusTargetWindow { get; set; } = "";
+
+        /// <summary>
+        /// TPメーター画面の位置と大きさ
+        /// </summary>
+        public string RectTPMeterWindow { get; set; } = "";
+
+        /// <summary>
+        /// [ALLAGAN ROT HELPER] ステータス画面の位置と大きさ
+        /// </summary>
+        public string RectAllaganRotStatusWindow { get; set; } = "";
     }
 }

@@ -142,5 +142,9 @@ namespace RenvoNo
         public const int VOICETYPE_ROBOT    = 6;
         public const int VOICETYPE_MACHINE1 = 7;
         public const int VOICETYPE_MACHINE2 = 8;
+
+        // ウィジェットの配色パターン
+        public const int COLOR_PATTERN_BLACK1   = 0; // 黒背景（既定）
+        public const int COLOR_PATTERN_FFXIVAPP = 1; // 白背景
     }
 }

@@ -91,6 +91,7 @@ namespace RenvoNo
         {
             //XML設定ファイルの読み込み
             Config = Calvivel.Lib.Configure.AbstractConfigure.LoadXMLConfigure<Configure>("data/config.xml"); ;
+            ColorPatternManager.InitInstance(Config);
             //設定を画面に表示
             isForce = true;
             nudBouyomiPort.Value = Config.BouyomiPort;

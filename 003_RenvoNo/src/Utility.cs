@@ -166,5 +166,50 @@ namespace RenvoNo
                 pos = body + size + (size & 1);
             }
         }
+
+        /// <summary>
+        /// ウィンドウの位置を復元する（isRestoreSizeがfalseなら大きさはそのまま）
+        /// </summary>
+        /// <param name="form">対象ウィンドウ</param>
+        /// <param name="rect">WindowRectToStringで作った文字列</param>
+        /// <param name="isRestoreSize">大きさも復元するか</param>
+        public static void RestoreWindowRect(Form form, string rect, bool isRestoreSize)
+        {
+            System.Drawing.Size size = form.Size;
+            RestoreWindowRect(form, rect);
+            if (!isRestoreSize)
+            {
+                form.Size = size;
+            }
+        }
+
+        /// <summary>
+        /// 前面ウィンドウのプロセスを取得する（Windowsのみ）
+        /// </summary>
+        /// <returns>前面ウィンドウのプロセス（無い場合や終了済みの場合はnull）</returns>
+        public static System.Diagnostics.Process GetActiveProcess()
+        {
+            IntPtr hWnd = GetForegroundWindow();
+            if (hWnd == IntPtr.Zero)
+            {
+                return null;
+            }
+            uint processId;
+            GetWindowThreadProcessId(hWnd, out processId);
+            try
+            {
+                return System.Diagnostics.Process.GetProcessById((int)processId);
+            }
+            catch (ArgumentException)
+            {
+                return null;
+            }
+        }
+
+        [System.Runtime.InteropServices.DllImport("user32.dll")]
+        private static extern IntPtr GetForegroundWindow();
+
+        [System.Runtime.InteropServices.DllImport("user32.dll")]
+        private static extern uint GetWindowThreadProcessId(IntPtr hWnd, out uint processId);
     }
 }
