@@ -129,7 +129,7 @@ namespace RenvoNo.Tests.RenvoNo
             Assert.Equal("hello", h.On(() => Harness.F<TextBox>(dialog, "tbCondition").Text));
             h.On(() => Harness.F<TextBox>(dialog, "tbName").Text = "a2");
             ok(dialog);
-            Harness.Wait(() => "a2" == a.Name);
+            Harness.Wait(() => "a2" == a.Name && h.On(() => dialog.IsDisposed));
 
             h.On(() => h.F<CheckedListBox>("lbList").SelectedIndex = 0);
             h.Click("btnDown");
