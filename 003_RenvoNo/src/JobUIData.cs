@@ -1,4 +1,3 @@
-using Sharlayan.Utilities;
 using System;
 using System.Drawing;
 

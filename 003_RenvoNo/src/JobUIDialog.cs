@@ -13,7 +13,7 @@ using RenvoNo.Properties;
 using Sharlayan.Core.Enums;
 using System.Timers;
 using System.Runtime.Remoting.Messaging;
-using Sharlayan.Core.Enums.Actor;
+using static Sharlayan.Core.Enums.Actor;
 
 namespace RenvoNo
 {

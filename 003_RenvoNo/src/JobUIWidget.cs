@@ -9,12 +9,10 @@ using Sharlayan.Core;
 using System.Security.Cryptography;
 using RenvoNo.Properties;
 using Sharlayan.Core.Enums;
-using Calvivel.SoundLib;
 using System.Media;
 using System.Runtime.CompilerServices;
 using Sharlayan.Models;
 using System.Drawing.Text;
-using Sharlayan.Core.Enums.Actor;
 
 namespace RenvoNo
 {

@@ -8,10 +8,7 @@ using System.Windows.Forms;
 using Sharlayan;
 using Sharlayan.Core;
 using Sharlayan.Core.Enums;
-using RenvoNo.Helpers;
 using Microsoft.VisualBasic;
-using CalvivelCommon01.FF14;
-using NAudio.Wave;
 
 namespace RenvoNo
 {

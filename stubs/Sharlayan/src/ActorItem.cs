@@ -4,7 +4,7 @@ namespace Sharlayan.Core
     /// <summary>
     /// The members every kind of actor shares.
     /// </summary>
-    public class ActorItemBase
+    public partial class ActorItemBase
     {
         public string Name { get; set; }
 
@@ -44,7 +44,7 @@ namespace Sharlayan.Core
     /// <summary>
     /// One actor.
     /// </summary>
-    public class ActorItem : ActorItemBase
+    public partial class ActorItem : ActorItemBase
     {
     }
 }
