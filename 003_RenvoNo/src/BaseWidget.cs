@@ -198,16 +198,8 @@ namespace RenvoNo
 		{
 			try
 			{
-				if (this.IsDisposed)
+				if (this.InvokeOnUIThread(this.UpdateView))
 				{
-					return;
-				}
-				if (this.InvokeRequired)
-				{
-					this.Invoke((MethodInvoker)delegate
-					{
-						this.UpdateView();
-					});
 					return;
 				}
 
@@ -226,6 +218,23 @@ namespace RenvoNo
 			}
 		}
 
+		/// <summary>UIスレッド以外から呼ばれた場合、処理をUIスレッドで呼び直す</summary>
+		/// <param name="method">呼び直す処理</param>
+		/// <returns>呼び出し元がここで戻るべきか（破棄済み、またはUIスレッドで呼び直した）</returns>
+		private bool InvokeOnUIThread(MethodInvoker method)
+		{
+			if (this.IsDisposed)
+			{
+				return true;
+			}
+			if (this.InvokeRequired)
+			{
+				this.Invoke(method);
+				return true;
+			}
+			return false;
+		}
+
 		/// <summary>描画バッファへの描画（各ウィジェットで実装）</summary>
 		protected virtual void UpdateViewHelper()
 		{
@@ -237,16 +246,8 @@ namespace RenvoNo
 		{
 			try
 			{
-				if (this.IsDisposed)
+				if (this.InvokeOnUIThread(() => this.SetOpacity(opacity)))
 				{
-					return;
-				}
-				if (this.InvokeRequired)
-				{
-					this.Invoke((MethodInvoker)delegate
-					{
-						this.SetOpacity(opacity);
-					});
 					return;
 				}
 				this.Opacity = (double)opacity / 100.0;
@@ -261,16 +262,8 @@ namespace RenvoNo
 		{
 			try
 			{
-				if (this.IsDisposed)
+				if (this.InvokeOnUIThread(this.UpdateScale))
 				{
-					return;
-				}
-				if (this.InvokeRequired)
-				{
-					this.Invoke((MethodInvoker)delegate
-					{
-						this.UpdateScale();
-					});
 					return;
 				}
 
