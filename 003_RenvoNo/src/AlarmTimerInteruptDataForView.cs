@@ -1,4 +1,3 @@
-using Calvivel.Xml;
 using System;
 using System.Collections.Generic;
 using System.Xml;

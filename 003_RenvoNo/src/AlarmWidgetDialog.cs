@@ -9,8 +9,6 @@ using System.Diagnostics;
 using RenvoNo.Properties;
 using System.Threading;
 using System.Web;
-using Calvivel.Win32;
-using Calvivel.Windows.Forms;
 
 namespace RenvoNo
 {

@@ -5,7 +5,7 @@ namespace RenvoNo
     /// <summary>
     /// 設定（data/config.xml にXMLで保存される）
     /// </summary>
-    public class Configure : Calvivel.Lib.Configure.AbstractConfigure
+    public partial class Configure : Calvivel.Lib.Configure.AbstractConfigure
     {
         /// <summary>
         /// 棒読みちゃんのポート番号

@@ -5,7 +5,7 @@ namespace RenvoNo
     /// types. The chat type maps are public static fields, not const, so any caller can change them
     /// at run time.
     /// </summary>
-    public class Consts
+    public partial class Consts
     {
         // 各ファイル/ディレクトリの名称
         public const string DIR_DATA          = "data";                // アプリ動作に必要な各種データを格納するディレクトリ名

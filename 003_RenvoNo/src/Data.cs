@@ -35,7 +35,7 @@ namespace RenvoNo
     /// <summary>
     /// アラームデータの定義
     /// </summary>
-    public class AlarmData
+    public partial class AlarmData
     {
         /// <summary>
         /// 有効フラグ

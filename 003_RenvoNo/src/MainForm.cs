@@ -80,6 +80,7 @@ namespace RenvoNo
         public MainForm()
         {
             InitializeComponent();
+            MemoryMonitor.Instance.ArrivalPlayerData += new EventHandler<GenericEventArgs>(MemoryMonitor_ArrivalPlayerData);
         }
 
         /// <summary>

@@ -5,7 +5,7 @@ namespace RenvoNo
     /// <summary>
     /// ゲームのメモリ監視（ゲームプロセスの取得）
     /// </summary>
-    public class MemoryMonitor
+    public partial class MemoryMonitor
     {
         /// <summary>
         /// 64bit版クライアント(DirectX 11)のプロセス名

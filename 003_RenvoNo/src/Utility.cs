@@ -10,7 +10,7 @@ namespace RenvoNo
     /// <summary>
     /// 共通処理
     /// </summary>
-    public static class Utility
+    public static partial class Utility
     {
         /// <summary>
         /// 効果音の再生音量（0～100）

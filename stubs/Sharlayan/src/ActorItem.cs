@@ -44,7 +44,7 @@ namespace Sharlayan.Core
     /// <summary>
     /// One actor.
     /// </summary>
-    public class ActorItem : ActorItemBase
+    public partial class ActorItem : ActorItemBase
     {
     }
 }

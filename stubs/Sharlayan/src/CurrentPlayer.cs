@@ -1,0 +1,37 @@
+// Stands in for the game-memory reader library (Sharlayan): the player's own details as read from the game.
+using Sharlayan.Core.Enums;
+
+namespace Sharlayan.Core
+{
+    /// <summary>
+    /// The player's job, class levels and crafting stats.
+    /// </summary>
+    public class CurrentPlayer
+    {
+        public string Name { get; set; }
+
+        public Actor.Job Job { get; set; }
+
+        public int CPMax { get; set; }
+
+        public short Craftmanship { get; set; }
+
+        public short Control { get; set; }
+
+        public byte CPT { get; set; }
+
+        public byte BSM { get; set; }
+
+        public byte ARM { get; set; }
+
+        public byte GSM { get; set; }
+
+        public byte LTW { get; set; }
+
+        public byte WVR { get; set; }
+
+        public byte ALC { get; set; }
+
+        public byte CUL { get; set; }
+    }
+}

@@ -1,0 +1,26 @@
+// Stands in for the game-memory reader library (Sharlayan): the results of one read of the game's memory.
+using System.Collections.Concurrent;
+using Sharlayan.Core;
+
+namespace Sharlayan.Models.ReadResults
+{
+    /// <summary>
+    /// The actors around the player, by actor ID.
+    /// </summary>
+    public class ActorResult
+    {
+        public ConcurrentDictionary<uint, ActorItem> CurrentPCs { get; } = new ConcurrentDictionary<uint, ActorItem>();
+
+        public ConcurrentDictionary<uint, ActorItem> CurrentNPCs { get; } = new ConcurrentDictionary<uint, ActorItem>();
+
+        public ConcurrentDictionary<uint, ActorItem> CurrentMonsters { get; } = new ConcurrentDictionary<uint, ActorItem>();
+    }
+
+    /// <summary>
+    /// The player's own details.
+    /// </summary>
+    public class CurrentPlayerResult
+    {
+        public CurrentPlayer CurrentPlayer { get; set; }
+    }
+}
