@@ -1,6 +1,5 @@
 using System.IO;
 using System.Xml;
-using System.Xml.Serialization;
 
 namespace RenvoNo
 {
@@ -15,12 +14,6 @@ namespace RenvoNo
         private string filePath;
 
         /// <summary>
-        /// アラーム定義のXML（設定ファイルには保存しない）
-        /// </summary>
-        [XmlIgnore]
-        public XmlDocument XmlDom { get; private set; }
-
-        /// <summary>
         /// XMLファイルから読み込んだアラームのコンストラクタ
         /// </summary>
         /// <param name="filePath">XMLファイルのパス</param>
@@ -29,14 +22,6 @@ namespace RenvoNo
         {
             this.filePath = filePath;
             this.XmlDom = dom;
-        }
-
-        /// <summary>
-        /// アラームID（/info の id 属性、無ければnull）
-        /// </summary>
-        public string GetId()
-        {
-            return this.XmlDom.SelectSingleNode("/info").GetNodeAttrValue("id");
         }
 
         /// <summary>

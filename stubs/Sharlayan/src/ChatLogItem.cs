@@ -1,15 +1,11 @@
-// Stands in for the game-memory reader library (Sharlayan): one chat log line as read from the game.
-using System;
-
+// Stands in for the game-memory reader library (Sharlayan): one chat log line.
 namespace Sharlayan.Core
 {
     /// <summary>
-    /// One chat log line: its time, its two log type bytes and its text.
+    /// A chat line with its two type codes.
     /// </summary>
-    public class ChatLogItem
+    public partial class ChatLogItem
     {
-        public DateTime TimeStamp { get; set; }
-
         public short LogType0 { get; set; }
 
         public short LogType1 { get; set; }

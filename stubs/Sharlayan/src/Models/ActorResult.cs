@@ -1,4 +1,4 @@
-// Stands in for the game-memory reader library (Sharlayan): the results of one read of the game's memory.
+// Stands in for the game-memory reader library (Sharlayan): the actors read around the player.
 using System.Collections.Concurrent;
 using Sharlayan.Core;
 
@@ -14,13 +14,5 @@ namespace Sharlayan.Models.ReadResults
         public ConcurrentDictionary<uint, ActorItem> CurrentNPCs { get; } = new ConcurrentDictionary<uint, ActorItem>();
 
         public ConcurrentDictionary<uint, ActorItem> CurrentMonsters { get; } = new ConcurrentDictionary<uint, ActorItem>();
-    }
-
-    /// <summary>
-    /// The player's own details.
-    /// </summary>
-    public class CurrentPlayerResult
-    {
-        public CurrentPlayer CurrentPlayer { get; set; }
     }
 }
