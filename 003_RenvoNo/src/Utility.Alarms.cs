@@ -71,21 +71,17 @@ namespace RenvoNo
         }
 
         /// <summary>
-        /// UTF-8のタブ区切りファイルを行ごとの配列で読み込む
+        /// UTF-8のタブ区切りファイルを行ごとの配列で読み込む（列数の違う行は読み込まない）
         /// </summary>
         /// <param name="path">ファイルのパス</param>
-        /// <param name="columnCount">列数（これより後ろのタブは最後の列に含める）</param>
+        /// <param name="columnCount">列数</param>
         /// <returns>行のリスト（読み込めない場合はnull）</returns>
         public static List<string[]> LoadTSVByArray(string path, int columnCount)
         {
             List<string[]> rows = LoadTSVByArray(path);
-            if (rows == null)
+            if (rows != null)
             {
-                return null;
-            }
-            for (int i = 0; i < rows.Count; i++)
-            {
-                rows[i] = string.Join("\t", rows[i]).Split(new char[] { '\t' }, columnCount);
+                rows.RemoveAll(row => row.Length != columnCount);
             }
             return rows;
         }
