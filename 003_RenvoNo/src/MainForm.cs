@@ -505,16 +505,15 @@ namespace RenvoNo
                             try { logSW.WriteLine(log.Time + "\t" + log.LogType0 + "\t" + log.LogType1 + "\t" + log.Name + "\t" + log.RawMessage); }
                             catch (System.Exception) { }
 
-                            // The map is cleared only when time moves forward. Keys loaded from
-                            // the file therefore suppress duplicates only while entries still
-                            // carry the file's last time. Example: with the file ending at time
-                            // 500, a batch entry at 500 with a known key is skipped, and the first
-                            // entry at 501 clears the map.
+                            // The map is cleared when time moves forward and then holds the keys
+                            // written at lastWriteGameTime, as those loaded from the file do, so a
+                            // resent entry at that time is skipped.
                             if (log.Time > lastWriteGameTime)
                             {
                                 lastMessageMap.Clear();
                             }
                             lastWriteGameTime = log.Time;
+                            lastMessageMap[log.Name + "\t" + log.RawMessage] = true;
                         }
                     }
                 }

@@ -155,14 +155,19 @@ namespace RenvoNo.Tests.RenvoNo
             Harness.Wait(() => File.Exists(h.DayLog) && 3 == File.ReadAllLines(h.DayLog).Length);
             h.Chat(Harness.Line(12, 10, "D", "four"));
             Harness.Wait(() => 4 == File.ReadAllLines(h.DayLog).Length);
+            h.Click("btnMonitor");
+            System.Threading.Thread.Sleep(500);
+            h.StartMonitoring();
+            h.Chat(Harness.Line(12, 10, "E", "five"));
+            Harness.Wait(() => File.ReadAllText(h.DayLog).Contains("five"));
             h.Close();
 
             h.Open();
             h.StartMonitoring();
-            h.Chat(Harness.Line(13, 10, "E", "five"));
-            Harness.Wait(() => 5 == File.ReadAllLines(h.DayLog).Length);
+            h.Chat(Harness.Line(13, 10, "F", "six"));
+            Harness.Wait(() => File.ReadAllText(h.DayLog).Contains("six"));
             System.Threading.Thread.Sleep(500);
-            Assert.Equal(new[] { "10\t0\t10\tA\tone", "11\t0\t10\tB\ttwo", "11\t0\t14\tC\tthree\tfour", "12\t0\t10\tD\tfour", "13\t0\t10\tE\tfive" },
+            Assert.Equal(new[] { "10\t0\t10\tA\tone", "11\t0\t10\tB\ttwo", "11\t0\t14\tC\tthree\tfour", "12\t0\t10\tD\tfour", "12\t0\t10\tE\tfive", "13\t0\t10\tF\tsix" },
                 File.ReadAllLines(h.DayLog, Encoding.UTF8));
         }
 

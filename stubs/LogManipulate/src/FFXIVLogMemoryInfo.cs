@@ -90,10 +90,14 @@ namespace LogManipulate
 
         /// <summary>
         /// The raw bytes of each entry not given before; the first call gives the entries already in the log.
-        /// Only complete lines count; empty lines hold no entry.
+        /// Only complete lines count; empty lines hold no entry. After CancelSearching the log is let go and this throws.
         /// </summary>
         public IEnumerable<byte[]> GetNewLogsData()
         {
+            if (isCancel)
+            {
+                throw new OperationCanceledException();
+            }
             List<byte[]> entries = new List<byte[]>();
             byte[] data;
             using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
