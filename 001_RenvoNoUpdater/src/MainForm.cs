@@ -120,6 +120,17 @@ namespace RenvoNoUpdater
             {
                 isRunAP = false;
             }
+            finally
+            {
+                // 作業ディレクトリを削除
+                try
+                {
+                    Directory.Delete(this.dirTmpUpdate, true);
+                }
+                catch (Exception)
+                {
+                }
+            }
 
             this.DoExit(isRunAP);
         }
@@ -219,7 +230,7 @@ namespace RenvoNoUpdater
             var md5crypto = new MD5CryptoServiceProvider();
             var md5hash = "";
 
-            using (var fs = new System.IO.FileStream(filePath, System.IO.FileMode.Open))
+            using (var fs = new System.IO.FileStream(filePath, System.IO.FileMode.Open, System.IO.FileAccess.Read))
             {
                 md5hash = BitConverter.ToString(md5crypto.ComputeHash(fs)).ToLower().Replace("-", "");
             }
@@ -267,9 +278,9 @@ namespace RenvoNoUpdater
                     var req = (HttpWebRequest)WebRequest.Create(this.newArchiveURL);
                     req.Proxy = WebRequest.GetSystemWebProxy();
 
-                    var res = req.GetResponse();
+                    using var res = req.GetResponse();
 
-                    var s = res.GetResponseStream();
+                    using var s = res.GetResponseStream();
                     var contLength = res.ContentLength;
 
                     var readContTotal = 0;
@@ -433,6 +444,7 @@ namespace RenvoNoUpdater
             }
             catch (Exception)
             {
+                return;
             }
 
             var msg = "";

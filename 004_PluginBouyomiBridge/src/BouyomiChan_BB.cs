@@ -46,6 +46,12 @@ namespace Plugin_BouyomiBridge
             Setting.Load(settingFile);
             settingFormData = new SettingFormData_BB(Setting);
             CheckCache();
+            // CheckCache leaves dirCache null when the cache folder cannot be made; the plugin
+            // then stays disabled and starts no server.
+            if (dirCache == null)
+            {
+                return;
+            }
 
             server = new BBHTTPServer(this);
             server.RunHTTPServer();

@@ -366,8 +366,8 @@ namespace Calvivel.View.ExListView
                 return;
 
             LVITEM item = (LVITEM)Marshal.PtrToStructure(lParam, typeof(LVITEM));
-            // The text is read as UTF-16, which fits the wide message; the panel item is always
-            // appended, so the insert position in the message is not used.
+            // The text is read as UTF-16, which fits the wide message; the panel item goes to the
+            // insert position in the message, or to the end when that lies past the last row.
             String itemText = Marshal.PtrToStringUni(item.pszText);
 
             FixedHeaderItem nextItem = new FixedHeaderItem(itemText);
@@ -375,7 +375,7 @@ namespace Calvivel.View.ExListView
             nextItem.BackgroundColor = SystemColors.Window;
             nextItem.ImageIndex = item.iImage;
 
-            this.syncNamePanel.Items.Add(nextItem);
+            this.syncNamePanel.Items.Insert(Math.Min(item.iItem, this.syncNamePanel.Items.Count), nextItem);
         }
 
         private void HookLVMSetItemText(IntPtr lParam)

@@ -400,6 +400,10 @@ namespace Calvivel.View.ExListView
 					catch (Exception) {
 					}
 				}
+				if (bctx != null) {
+					// グラフィックスマネージャを解放
+					bctx.Dispose();
+				}
 			}
 		}
 
@@ -527,6 +531,8 @@ namespace Calvivel.View.ExListView
 
 				// 見出しテキスト描画
 			g.DrawString(textEllipsed, newFont, SystemBrushes.ControlText, rectText, stringFormat);
+			newFont.Dispose();
+			stringFormat.Dispose();
 		}
     
 				/// <summary>
@@ -557,6 +563,8 @@ namespace Calvivel.View.ExListView
 
 				// 見出しテキスト描画
 			g.DrawString(textEllipsed, newFont, SystemBrushes.ControlText, rectText, stringFormat);
+			newFont.Dispose();
+			stringFormat.Dispose();
 		}
     
 				/// <summary>
@@ -731,6 +739,7 @@ namespace Calvivel.View.ExListView
 					g.DrawLine(Pens.Black,
 						rectData.Left - 1, rectData.Top - 0, rectData.Left - 1, rectData.Bottom);
 			}
+			stringFormat.Dispose();
 		}
 
 				/// <summary>

@@ -47,7 +47,8 @@ namespace Calvivel.View.ExTreeListView
                 return;
             ExTreeListViewItem item = (ExTreeListViewItem)hitInfo.Item;
 
-            if (!item.IsExpandable())
+            // The fold box is drawn only in Icon mode, so the other modes have nothing to click.
+            if (Indent.Icon != this.TreeIndent || !item.IsExpandable())
                 return;
 
             Rectangle foldRect;
