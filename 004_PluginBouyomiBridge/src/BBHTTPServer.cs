@@ -122,7 +122,7 @@ namespace Plugin_BouyomiBridge
         /// Abort then Stop, each guarded, so calling this twice or on a half-started listener does
         /// nothing harmful.
         /// </summary>
-        private void StopListen()
+        internal void StopListen()
         {
             if(listener != null)
             {

@@ -202,6 +202,10 @@ namespace Plugin_BouyomiBridge
         {
             // Persists any changes made in the settings grid.
             Setting.Save(settingFile);
+            if (server != null)
+            {
+                server.StopListen();
+            }
         }
     }
 
