@@ -164,6 +164,17 @@ namespace RenvoNo
         /// <param name="e">イベントデータ</param>
         private void AllaganRotDialog_FormClosed(object sender, FormClosedEventArgs e)
         {
+            // タイマーを停止する
+            if (foregroundWindowCheckTimer != null)
+            {
+                foregroundWindowCheckTimer.Stop();
+                foregroundWindowCheckTimer.Dispose();
+            }
+            if (updateMonitorStatusTimer != null)
+            {
+                updateMonitorStatusTimer.Stop();
+                updateMonitorStatusTimer.Dispose();
+            }
         }
 
         /// <summary>
@@ -369,6 +380,7 @@ namespace RenvoNo
             }
 
             lock (this.bmpBuf)
+            lock (this.statusList)
             {
                 // This tells OnPaint that the buffer now holds a frame, which lets the first-paint
                 // button placement run.

@@ -168,6 +168,12 @@ namespace RenvoNo
                 mainForm.Config.RectAllaganRotStatusWindow = Utility.WindowRectToString(this);
                 mainForm.Config.SaveXMLConfigure();
             }
+
+            if (foregroundWindowCheckTimer != null)
+            {
+                foregroundWindowCheckTimer.Stop();
+                foregroundWindowCheckTimer.Dispose();
+            }
         }
 
         private void CreateLabelList()

@@ -56,8 +56,8 @@ namespace RenvoNo {
 
             try {
                 // The timer is switched off while the view is redrawn so Elapsed calls cannot
-                // overlap; it is switched back on only if UpdateView returns, because an exception
-                // skips the re-enable and the polling stops.
+                // overlap; it is switched back on after UpdateView, which catches its own
+                // exceptions, so a failed redraw does not stop the polling.
                 updateMonitorStatusTimer.Enabled = false;
 
                 // 最終更新もある程度の時間が経てば強制的に更新する。
@@ -103,7 +103,8 @@ namespace RenvoNo {
 
             // The lock on bmpBuf keeps the timer thread and the caller of UpdateStatus from
             // drawing into the shared bitmap at the same time.
-            lock (bmpBuf) {
+            lock (bmpBuf)
+            lock (statusList) {
                 isFirstBuf = false;
 
                 System.Drawing.Graphics g = Graphics.FromImage(bmpBuf);
@@ -151,8 +152,8 @@ namespace RenvoNo {
                 Brush lotBrush = new SolidBrush(ColorPatternManager.Instance.GetColorPattern().AllaganRotStatusLot);
                 Brush antiBrush = new SolidBrush(ColorPatternManager.Instance.GetColorPattern().AllaganRotStatusRegist);
 
-                // Reads statusList without taking the lock UpdateStatus uses, so a swap of the
-                // list can run during this loop.
+                // statusList is read under the lock UpdateStatus uses, so it cannot be cleared and
+                // refilled during this loop.
                 for (int i = 0; i < statusList.Count; i++) {
                     // Each row is 20 px tall from y=26, so row 7 (i=7) starts at y=166 and ends
                     // inside listRect, whose bottom edge is at y=188.

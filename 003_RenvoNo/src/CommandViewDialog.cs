@@ -191,6 +191,11 @@ namespace RenvoNo
 			if (disposing && components != null) {
 				components.Dispose();
 			}
+			// Stop the timer to detect foreground window
+			if (disposing && foregroundWindowCheckTimer != null) {
+				foregroundWindowCheckTimer.Stop();
+				foregroundWindowCheckTimer.Dispose();
+			}
 
 			base.Dispose(disposing);
 		}

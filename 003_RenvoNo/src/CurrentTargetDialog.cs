@@ -198,6 +198,13 @@ namespace RenvoNo
             // A new delegate removes the earlier one because delegates compare by target and
             // method. Without this, mainForm would keep calling into the closed form.
             this.mainForm.ArrivalTargetData -= new EventHandler<GenericEventArgs>(mainForm_ArrivalTargetData);
+
+            // 前面ウィンドウ監視タイマーを停止する
+            if (foregroundWindowCheckTimer != null)
+            {
+                foregroundWindowCheckTimer.Stop();
+                foregroundWindowCheckTimer.Dispose();
+            }
         }
 
         /// <summary>

@@ -169,6 +169,12 @@ namespace RenvoNo
             this.mainForm.ArrivalPCData -= new EventHandler<GenericEventArgs>(mainForm_ArrivalPCData);
             // ターゲット情報受信通知解除
             this.mainForm.ArrivalTargetData -= new EventHandler<GenericEventArgs>(mainForm_ArrivalTargetData);
+            // フォアグラウンドウィンドウチェック用タイマー停止
+            if (this.foregroundWindowCheckTimer != null)
+            {
+                this.foregroundWindowCheckTimer.Stop();
+                this.foregroundWindowCheckTimer.Dispose();
+            }
         }
 
         /// <summary>
@@ -495,6 +501,14 @@ namespace RenvoNo
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            // バッファ解放
+            if (disposing && (bmpBuf != null))
+            {
+                lock (bmpBuf)
+                {
+                    bmpBuf.Dispose();
+                }
             }
             base.Dispose(disposing);
         }

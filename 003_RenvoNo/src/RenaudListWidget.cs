@@ -230,22 +230,25 @@ namespace RenvoNo
                 }
 
                 // ソート
-                displayEnemyList.Sort(delegate (ActorItem a0, ActorItem a1)
+                lock (lockObject)
                 {
-                    // An enemy ID that never reached enemyIndexList sorts after every known one,
-                    // since real indexes stay far below 9999.
-                    int index0 = 9999;
-                    int index1 = 9999;
-                    if (this.enemyIndexList.Contains(a0.ID))
+                    displayEnemyList.Sort(delegate (ActorItem a0, ActorItem a1)
                     {
-                        index0 = this.enemyIndexList.IndexOf(a0.ID);
-                    }
-                    if (this.enemyIndexList.Contains(a1.ID))
-                    {
-                        index1 = this.enemyIndexList.IndexOf(a1.ID);
-                    }
-                    return index0 - index1;
-                });
+                        // An enemy ID that never reached enemyIndexList sorts after every known one,
+                        // since real indexes stay far below 9999.
+                        int index0 = 9999;
+                        int index1 = 9999;
+                        if (this.enemyIndexList.Contains(a0.ID))
+                        {
+                            index0 = this.enemyIndexList.IndexOf(a0.ID);
+                        }
+                        if (this.enemyIndexList.Contains(a1.ID))
+                        {
+                            index1 = this.enemyIndexList.IndexOf(a1.ID);
+                        }
+                        return index0 - index1;
+                    });
+                }
 
                 // 無いなら仮追加
                 if (0 == displayEnemyList.Count)

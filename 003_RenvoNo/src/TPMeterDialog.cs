@@ -128,6 +128,17 @@ namespace RenvoNo
 
         private void TPMeterDialog_FormClosed(object sender, FormClosedEventArgs e)
         {
+            // タイマーを停止する
+            if (foregroundWindowCheckTimer != null)
+            {
+                foregroundWindowCheckTimer.Stop();
+                foregroundWindowCheckTimer.Dispose();
+            }
+            if (updateMonitorStatusTimer != null)
+            {
+                updateMonitorStatusTimer.Stop();
+                updateMonitorStatusTimer.Dispose();
+            }
         }
         #region 描画処理
 
@@ -230,6 +241,7 @@ namespace RenvoNo
             }
 
             lock (bmpBuf)
+            lock (this.tpList)
             {
                 // 一回でも描画した瞬間にフラグは下ろす
                 this.isFirstBuf = false;
@@ -278,7 +290,7 @@ namespace RenvoNo
                 System.Drawing.Font nameFont = new System.Drawing.Font(this.Font.FontFamily, 11, System.Drawing.FontStyle.Regular);
 
                 // 8人　＋　ダミーヘッダー分
-                for (int i = 0; i <= 7; i++)
+                for (int i = 0; i <= 8; i++)
                 {
                     bool isData = true;
                     TPInfo data = null;

@@ -174,6 +174,7 @@ namespace RenvoNo
         protected override void UpdateViewHelper()
         {
             lock (bmpBuf)
+            lock (this.tpList)
             {
                 this.isFirstBuf = false;
 
