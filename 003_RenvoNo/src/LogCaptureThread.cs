@@ -53,11 +53,12 @@ namespace RenvoNo
         // 監視停止
         public void StopMonitor()
         {
-            // This checks the thread field but calls through the instance field. Both are set
-            // together and cleared together after the search.
-            if (this.logCaptureChildProgressThread != null)
+            // The instance field is read once, so the loop clearing it after the search cannot
+            // leave null between the check and the call.
+            LogCaptureChildProgreeThread progressThreadInst = this.logCaptureChildProgressThreadInst;
+            if (progressThreadInst != null)
             {
-                this.logCaptureChildProgressThreadInst.AbortThread();
+                progressThreadInst.AbortThread();
             }
             this.isMonitorLog = false;
         }
@@ -269,15 +270,27 @@ namespace RenvoNo
                     OnUpdateMonitorStatus(0, "エラー発生：監視停止中");
                     isFail = true;
 
-                    // mi may be null here if Create itself threw.
-                    this.mi.CancelSearching();
-                    for (int i = 0; i < 100; i++)
+                    // A search that threw leaves its progress thread running; it is stopped as
+                    // after a normal search.
+                    if (this.logCaptureChildProgressThreadInst != null)
                     {
-                        if (this.mi.IsCancelPending == false)
+                        this.logCaptureChildProgressThreadInst.StopThread();
+                        this.logCaptureChildProgressThreadInst = null;
+                        this.logCaptureChildProgressThread = null;
+                    }
+
+                    // mi is null here if Create itself threw, and there is nothing to cancel.
+                    if (this.mi != null)
+                    {
+                        this.mi.CancelSearching();
+                        for (int i = 0; i < 100; i++)
                         {
-                            break;
+                            if (this.mi.IsCancelPending == false)
+                            {
+                                break;
+                            }
+                            System.Threading.Thread.Sleep(5);
                         }
-                        System.Threading.Thread.Sleep(5);
                     }
                     if (this.logCaptureChildMonitorThread != null && this.logCaptureChildMonitorThread.IsAlive == true)
                     {
@@ -487,20 +500,24 @@ namespace RenvoNo
                                 continue;
                             }
 
-                            // Empty data is still added to the batch as a null entry, so the batch
-                            // count includes it.
+                            // Empty data and a line that does not parse leave log null. Such an
+                            // entry is neither added to the batch nor sent, because a null log is
+                            // the parent's error signal and the batch's handler reads each entry.
                             LogData log = null;
                             if (data.Length != 0)
                             {
                                 log = ParseByteData(data);
                             }
-                            newLogs.Add(log);
+                            if (log != null)
+                            {
+                                newLogs.Add(log);
+                            }
                             // On the first read after the search, lines already in the log are
                             // only collected into the batch, not sent one by one. On later reads,
-                            // each line is sent, and an empty entry ends this read.
+                            // each parsed line is sent, and an empty entry ends this read.
                             if (this.isFirstRead == false)
                             {
-                                if (this.CaptureLog != null)
+                                if (this.CaptureLog != null && log != null)
                                 {
                                     this.CaptureLog(this, new GenericEventArgs(log));
                                 }

@@ -88,6 +88,30 @@ namespace RenvoNo.Tests.RenvoNo
         }
 
         [Fact]
+        public void ChatLines_OneThatDoesNotParse_IsSkippedAndMonitoringGoesOn()
+        {
+            h.Chat(Encoding.UTF8.GetBytes("0000000A000A:no name in the backlog"));
+            h.Open();
+            h.On(() =>
+            {
+                h.F<CheckBox>("chkSaveLog").Checked = true;
+                h.Form.Config.AlarmList.Add(Rule("say", "", RunType.ReadMessage, 1));
+            });
+            h.StartMonitoring();
+            List<string> seen = new List<string>();
+            h.On(() => h.F<Label>("lbMonitorStatus").TextChanged += (s, e) => seen.Add(((Label)s).Text));
+
+            h.Chat(Encoding.UTF8.GetBytes("0000000B000A:no name"));
+            System.Threading.Thread.Sleep(500);
+            h.Chat(Harness.Line(12, 10, "Alice", "still read"));
+
+            AssertTalk(1, "still read");
+            Harness.Wait(() => File.Exists(h.DayLog) && File.ReadAllText(h.DayLog).Contains("still read"));
+            Assert.Empty(seen);
+            Assert.Equal(new[] { "12\t0\t10\tAlice\tstill read" }, File.ReadAllLines(h.DayLog, Encoding.UTF8));
+        }
+
+        [Fact]
         public void TestButton_SendsTheTestPhraseToBouyomiChan()
         {
             h.Open();
