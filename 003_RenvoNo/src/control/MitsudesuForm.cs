@@ -8,7 +8,7 @@ namespace RenvoNo.src.control
 {
     public partial class MitsudesuForm : Form
     {
-        private string SoundFile = "C:\\dev\\cs\\ff\\RenvoNo\\_etc\\koneta\\mitsudesu.wav";
+        private string SoundFile = Utility.ResolvePath("data/mitsudesu.wav");
         private System.Media.SoundPlayer player;
 
         private DateTime lastPlayTime = DateTime.MinValue;
