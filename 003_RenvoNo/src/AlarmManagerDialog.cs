@@ -29,10 +29,9 @@ namespace RenvoNo
 
         private void browser_Navigating(object sender, WebBrowserNavigatingEventArgs e)
         {
-            e.Cancel = true;
-
             if (e.Url.ToString().StartsWith(URL_ALARM_INSTALL))
             {
+                e.Cancel = true;
                 DownloadAlarmFile(e.Url.ToString());
             }
         }
@@ -77,6 +76,10 @@ namespace RenvoNo
             {
                 // ネットワークエラー
                 Console.WriteLine(ex.Message);
+                if (!(ex is OperationCanceledException))
+                {
+                    MessageBox.Show("ダウンロードに失敗しました。：" + ex.Message, "エラー", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                }
                 return;
             }
 

@@ -258,6 +258,7 @@ namespace RenvoNo
 
         private void AlarmWidgetDialog_FormClosed(object sender, FormClosedEventArgs e)
         {
+            this.foregroundWindowCheckTimer.Dispose();
         }
 
         /// <summary>

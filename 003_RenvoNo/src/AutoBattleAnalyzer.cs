@@ -21,7 +21,7 @@ namespace RenvoNo
             set
             {
                 this.isAnalyze = value;
-                if (!this.isAnalyze)
+                if (!this.isAnalyze && this.isInBattle)
                 {
                     this.EndBattle(null);
                 }
@@ -242,8 +242,8 @@ namespace RenvoNo
         }
 
         /// <summary>
-        /// Always closes the last battle, even when none is running, so turning analysis off can
-        /// overwrite the end of a battle that has already finished.
+        /// Always closes the last battle, even when none is running, so callers call it only while
+        /// a battle is running.
         /// </summary>
         private void EndBattle(Sharlayan.Core.ChatLogItem log)
         {

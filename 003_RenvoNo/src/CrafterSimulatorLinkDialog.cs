@@ -92,6 +92,8 @@ namespace RenvoNo
         /// </summary>
         private void CrafterSimulatorLinkDialog_FormClosed(object sender, FormClosedEventArgs e)
         {
+            this.portUpdateTimer.Dispose();
+            this.logGroupTimer.Dispose();
         }
 
         #endregion
@@ -375,8 +377,11 @@ namespace RenvoNo
                 {
                     if (this.isCrafting)
                     {
-                        this.AnalyzeActionLogs();
-                        this.tmpLogList.Clear();
+                        lock (this.dataQueue)
+                        {
+                            this.AnalyzeActionLogs();
+                            this.tmpLogList.Clear();
+                        }
                         
                         this.CompleteCraft(Consts.CRAFTRESULT_SUCCESS);
                     }
@@ -388,8 +393,11 @@ namespace RenvoNo
                 {
                     if (this.isCrafting)
                     {
-                        this.AnalyzeActionLogs();
-                        this.tmpLogList.Clear();
+                        lock (this.dataQueue)
+                        {
+                            this.AnalyzeActionLogs();
+                            this.tmpLogList.Clear();
+                        }
                         
                         this.CompleteCraft(Consts.CRAFTRESULT_FAILURE);
                     }
@@ -401,8 +409,11 @@ namespace RenvoNo
                 {
                     if (this.isCrafting)
                     {
-                        this.AnalyzeActionLogs();
-                        this.tmpLogList.Clear();
+                        lock (this.dataQueue)
+                        {
+                            this.AnalyzeActionLogs();
+                            this.tmpLogList.Clear();
+                        }
 
                         this.CompleteCraft(Consts.CRAFTRESULT_CANCEL);
                     }

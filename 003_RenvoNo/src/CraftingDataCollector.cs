@@ -60,7 +60,7 @@ namespace RenvoNo
         private readonly Dictionary<string, CraftingActionData> TARGET_ACTIONS = new Dictionary<string, CraftingActionData>() {
             { "作業", new CraftingActionData() { Action = "作業", ActionType = 0, Effect = 120 }},
             { "模範作業", new CraftingActionData() { Action = "模範作業", ActionType = 0, Effect = 150 }},
-            { "注視作業", new CraftingActionData() { Action = "下地作業", ActionType = 0, Effect = 200 }},
+            { "注視作業", new CraftingActionData() { Action = "注視作業", ActionType = 0, Effect = 200 }},
             { "集中作業", new CraftingActionData() { Action = "集中作業", ActionType = 0, Effect = 300 }},
             { "下地作業", new CraftingActionData() { Action = "下地作業", ActionType = 0, Effect = 300 }},
             { "突貫作業", new CraftingActionData() { Action = "突貫作業", ActionType = 0, Effect = 500 }},
@@ -184,120 +184,125 @@ namespace RenvoNo
         /// <param name="e">イベント情報</param>
         private void MainForm_ArrivalCaptureLog(object sender, GenericEventArgs e)
         {
-            // When collection is switched off mid-craft, the running timers and any queued data
-            // are discarded, and nothing is sent. playerDataUpdateTimer.Enabled serves as the sign
-            // that a craft session was active.
-            if (!this.mainForm.Config.IsCollectCraftingLog)
+            // The group timer also changes the log list and the queue, so both run under the
+            // queue's lock.
+            lock (this.dataQueue)
             {
-                if (this.playerDataUpdateTimer.Enabled)
+                // When collection is switched off mid-craft, the running timers and any queued data
+                // are discarded, and nothing is sent. playerDataUpdateTimer.Enabled serves as the sign
+                // that a craft session was active.
+                if (!this.mainForm.Config.IsCollectCraftingLog)
                 {
-                    this.playerDataUpdateTimer.Stop();
-                    this.logGroupTimer.Stop();
-                    this.isCrafting = false;
-                    this.tmpLogList.Clear();
-                    this.baseData = null;
-                    this.dataQueue.Clear();
+                    if (this.playerDataUpdateTimer.Enabled)
+                    {
+                        this.playerDataUpdateTimer.Stop();
+                        this.logGroupTimer.Stop();
+                        this.isCrafting = false;
+                        this.tmpLogList.Clear();
+                        this.baseData = null;
+                        this.dataQueue.Clear();
+                    }
+                    return;
                 }
-                return;
-            }
 
-            // Each message is checked in order, so a finish line and a start line in the same
-            // batch are handled in the order they arrive.
-            List<ChatLogItem> tempList = (List<ChatLogItem>)e.Value;
-            foreach (ChatLogItem log in tempList)
-            {
-                // On completion, the current partial group is analysed before sending, so the last
-                // action is queued. Whatever happens, the state is reset so that the next start
-                // line is accepted.
-                if (log.Message.EndsWith("を完成させた！"))
+                // Each message is checked in order, so a finish line and a start line in the same
+                // batch are handled in the order they arrive.
+                List<ChatLogItem> tempList = (List<ChatLogItem>)e.Value;
+                foreach (ChatLogItem log in tempList)
                 {
-                    if (this.isCrafting)
+                    // On completion, the current partial group is analysed before sending, so the last
+                    // action is queued. Whatever happens, the state is reset so that the next start
+                    // line is accepted.
+                    if (log.Message.EndsWith("を完成させた！"))
                     {
-                        this.playerDataUpdateTimer.Stop();
-                        this.logGroupTimer.Stop();
-                        this.AnalyzeActionLogs();
-                        try
+                        if (this.isCrafting)
                         {
-                            this.SendData();
-                        }
-                        catch (Exception ex)
-                        {
-                            Console.WriteLine(ex);
-                        }
-                        this.isCrafting = false;
-                        this.tmpLogList.Clear();
-                        this.baseData = null;
-                        this.dataQueue.Clear();
-                    }
-                }
-                else if (log.Message.EndsWith("は製作に失敗した……"))
-                {
-                    if (this.isCrafting)
-                    {
-                        this.playerDataUpdateTimer.Stop();
-                        this.logGroupTimer.Stop();
-                        this.AnalyzeActionLogs();
-                        this.SendData();
-                        this.isCrafting = false;
-                        this.tmpLogList.Clear();
-                        this.baseData = null;
-                        this.dataQueue.Clear();
-                    }
-                }
-                else if (log.Message.EndsWith("は製作を中止した。"))
-                {
-                    if (this.isCrafting)
-                    {
-                        this.playerDataUpdateTimer.Stop();
-                        this.logGroupTimer.Stop();
-                        this.AnalyzeActionLogs();
-                        this.SendData();
-                        this.isCrafting = false;
-                        this.tmpLogList.Clear();
-                        this.baseData = null;
-                        this.dataQueue.Clear();
-                    }
-                }
-                else if (log.Message.EndsWith("製作を開始した。") || log.Message.EndsWith("製作練習を開始した。"))
-                {
-                    // A start line seen while already crafting is ignored until a finish, failure
-                    // or abort line resets isCrafting.
-                    if (!this.isCrafting)
-                    {
-                        this.StartCraft(log.Message);
-                    }
-                }
-                else if (this.isCrafting)
-                {
-                    // Only chat entries with these log type codes are collected as action and
-                    // result lines. All other lines seen during crafting are dropped.
-                    if (8 == log.LogType0)
-                    {
-                        if (66 == log.LogType1 || 43 == log.LogType1 || 174 == log.LogType1 || 176 == log.LogType1)
-                        {
-                            // A log line starts a new group when no group is open or when it is
-                            // more than one second (TICK_TO_SEC ticks) after the group's first
-                            // line; otherwise it joins the current group. Before a new group
-                            // starts, the previous group is analysed, so each action's name line
-                            // and result lines are evaluated together.
-                            if (DateTime.MinValue == this.logBaseTime || this.logBaseTime.Ticks + TICK_TO_SEC < log.TimeStamp.Ticks)
+                            this.playerDataUpdateTimer.Stop();
+                            this.logGroupTimer.Stop();
+                            this.AnalyzeActionLogs();
+                            try
                             {
-                                this.AnalyzeActionLogs();
-                                this.tmpLogList.Clear();
-                                this.tmpLogList.Add(log);
-                                // The group is keyed to the first line's timestamp, so later lines
-                                // are compared with that line, not with the previous one.
-                                this.logBaseTime = log.TimeStamp;
-                                this.logGroupStartTime = DateTime.Now;
-                                // Stop then Start restarts the one-second interval, so the timer
-                                // flushes the group one second after it opened, even if no further
-                                // log line arrives.
-                                this.logGroupTimer.Stop();
-                                this.logGroupTimer.Start();
+                                this.SendData();
                             }
-                            else
+                            catch (Exception ex)
                             {
-                                this.tmpLogList.Add(log);
+                                Console.WriteLine(ex);
+                            }
+                            this.isCrafting = false;
+                            this.tmpLogList.Clear();
+                            this.baseData = null;
+                            this.dataQueue.Clear();
+                        }
+                    }
+                    else if (log.Message.EndsWith("は製作に失敗した……"))
+                    {
+                        if (this.isCrafting)
+                        {
+                            this.playerDataUpdateTimer.Stop();
+                            this.logGroupTimer.Stop();
+                            this.AnalyzeActionLogs();
+                            this.SendData();
+                            this.isCrafting = false;
+                            this.tmpLogList.Clear();
+                            this.baseData = null;
+                            this.dataQueue.Clear();
+                        }
+                    }
+                    else if (log.Message.EndsWith("は製作を中止した。"))
+                    {
+                        if (this.isCrafting)
+                        {
+                            this.playerDataUpdateTimer.Stop();
+                            this.logGroupTimer.Stop();
+                            this.AnalyzeActionLogs();
+                            this.SendData();
+                            this.isCrafting = false;
+                            this.tmpLogList.Clear();
+                            this.baseData = null;
+                            this.dataQueue.Clear();
+                        }
+                    }
+                    else if (log.Message.EndsWith("製作を開始した。") || log.Message.EndsWith("製作練習を開始した。"))
+                    {
+                        // A start line seen while already crafting is ignored until a finish, failure
+                        // or abort line resets isCrafting.
+                        if (!this.isCrafting)
+                        {
+                            this.StartCraft(log.Message);
+                        }
+                    }
+                    else if (this.isCrafting)
+                    {
+                        // Only chat entries with these log type codes are collected as action and
+                        // result lines. All other lines seen during crafting are dropped.
+                        if (8 == log.LogType0)
+                        {
+                            if (66 == log.LogType1 || 43 == log.LogType1 || 174 == log.LogType1 || 176 == log.LogType1)
+                            {
+                                // A log line starts a new group when no group is open or when it is
+                                // more than one second (TICK_TO_SEC ticks) after the group's first
+                                // line; otherwise it joins the current group. Before a new group
+                                // starts, the previous group is analysed, so each action's name line
+                                // and result lines are evaluated together.
+                                if (DateTime.MinValue == this.logBaseTime || this.logBaseTime.Ticks + (long)TICK_TO_SEC < log.TimeStamp.Ticks)
+                                {
+                                    this.AnalyzeActionLogs();
+                                    this.tmpLogList.Clear();
+                                    this.tmpLogList.Add(log);
+                                    // The group is keyed to the first line's timestamp, so later lines
+                                    // are compared with that line, not with the previous one.
+                                    this.logBaseTime = log.TimeStamp;
+                                    this.logGroupStartTime = DateTime.Now;
+                                    // Stop then Start restarts the one-second interval, so the timer
+                                    // flushes the group one second after it opened, even if no further
+                                    // log line arrives.
+                                    this.logGroupTimer.Stop();
+                                    this.logGroupTimer.Start();
+                                }
+                                else
+                                {
+                                    this.tmpLogList.Add(log);
+                                }
                             }
                         }
                     }
@@ -315,9 +320,12 @@ namespace RenvoNo
             // The timer is one-shot in effect. Resetting logBaseTime makes the next qualifying
             // line start a new group rather than join the flushed one.
             this.logGroupTimer.Stop();
-            this.AnalyzeActionLogs();
-            this.tmpLogList.Clear();
-            this.logBaseTime = DateTime.MinValue;
+            lock (this.dataQueue)
+            {
+                this.AnalyzeActionLogs();
+                this.tmpLogList.Clear();
+                this.logBaseTime = DateTime.MinValue;
+            }
         }
         #endregion
 
@@ -345,7 +353,7 @@ namespace RenvoNo
                 // int.MinValue marks the level as not yet read. The player timer fills it in, and
                 // until then AnalyzeActionLogs drops every action.
                 this.baseData.Lv = int.MinValue;
-                this.baseData.RecipeLv = 0d;
+                this.baseData.RecipeLv = this.recipeLvMap.ContainsKey(product) ? this.recipeLvMap[product] : 0d;
                 this.baseData.Product = product;
 
                 this.dataQueue.Clear();
@@ -663,10 +671,12 @@ namespace RenvoNo
             CurrentPlayer playerInfo = result.CurrentPlayer;
 
             // The class and level are read once per craft, on the first tick after StartCraft.
-            // Jobs outside the eight crafters keep level 1.
-            if (this.baseData != null && this.baseData.Lv == int.MinValue)
+            // Jobs outside the eight crafters keep level 1. The log thread may set baseData to null
+            // at any time, so it is read once.
+            CraftingData baseData = this.baseData;
+            if (baseData != null && baseData.Lv == int.MinValue)
             {
-                this.baseData.Class = playerInfo.Job.ToString();
+                baseData.Class = playerInfo.Job.ToString();
 
                 int lv = 1;
                 if (playerInfo.Job == Actor.Job.CRP)
@@ -701,7 +711,7 @@ namespace RenvoNo
                 {
                     lv = playerInfo.CUL;
                 }
-                this.baseData.Lv = lv;
+                baseData.Lv = lv;
             }
 
             if (!Reader.CanGetActors())

@@ -98,23 +98,27 @@ namespace RenvoNo
 
                             }
                         }
-                        // Unlike the other targets, a read failure here is not caught locally. It
-                        // reaches the outer catch, and the pass ends without enmity data or an
-                        // event.
                         if (focusTargetPointer > 0)
                         {
-                            var focusTarget =
-                                ActorItemHelper.ResolveActorFromBytes(
-                                    MemoryMonitor.Instance.GetByteArray(new IntPtr(focusTargetPointer), 9200), false);
-                            if (MemoryMonitor.Instance.MemoryPositions.ContainsKey("MAP"))
+                            try
                             {
-                                try
+                                var focusTarget =
+                                    ActorItemHelper.ResolveActorFromBytes(
+                                        MemoryMonitor.Instance.GetByteArray(new IntPtr(focusTargetPointer), 9200), false);
+                                if (MemoryMonitor.Instance.MemoryPositions.ContainsKey("MAP"))
                                 {
-                                    focusTarget.MapIndex = (uint)(MemoryMonitor.Instance.GetPlatformUInt((IntPtr)MemoryMonitor.Instance.MemoryPositions["MAP"], 0));
+                                    try
+                                    {
+                                        focusTarget.MapIndex = (uint)(MemoryMonitor.Instance.GetPlatformUInt((IntPtr)MemoryMonitor.Instance.MemoryPositions["MAP"], 0));
+                                    }
+                                    catch (Exception) { }
                                 }
-                                catch (Exception) { }
+                                if (focusTarget.IsValid) { hit = true; result.FocusTarget = focusTarget; }
                             }
-                            if (focusTarget.IsValid) { hit = true; result.FocusTarget = focusTarget; }
+                            catch (Exception)
+                            {
+
+                            }
                         }
                         if (previousTargetPointer > 0)
                         {
