@@ -171,37 +171,37 @@ namespace RenvoNo
 				if(!"".Equals(this.ButtonText) && img == null)
 				{
 					// テキストだけ
-					textRect = e.Graphics.MeasureString(this.ButtonText, this.Font, e.ClipRectangle.Width, sf).ToSize();
-					textRectangle.X = (e.ClipRectangle.Width - textRect.Width) / 2;
-					textRectangle.Y = (e.ClipRectangle.Height - textRect.Height) / 2;
+					textRect = e.Graphics.MeasureString(this.ButtonText, this.Font, this.ClientRectangle.Width, sf).ToSize();
+					textRectangle.X = (this.ClientRectangle.Width - textRect.Width) / 2;
+					textRectangle.Y = (this.ClientRectangle.Height - textRect.Height) / 2;
 					textRectangle.Width = textRect.Width;
 					textRectangle.Height = textRect.Height;
 				}
 				else if("".Equals(this.ButtonText) && img != null)
 				{
 					// 画像だけ
-					imageRectangle.X = (e.ClipRectangle.Width - img.Width) / 2;
-					imageRectangle.Y = (e.ClipRectangle.Height - img.Height) / 2;
+					imageRectangle.X = (this.ClientRectangle.Width - img.Width) / 2;
+					imageRectangle.Y = (this.ClientRectangle.Height - img.Height) / 2;
 					imageRectangle.Width = img.Width;
 					imageRectangle.Height = img.Height;
 				}
 				else
 				{
 					// 両方
-					textRect = e.Graphics.MeasureString(this.ButtonText, this.Font, e.ClipRectangle.Width, sf).ToSize();
+					textRect = e.Graphics.MeasureString(this.ButtonText, this.Font, this.ClientRectangle.Width, sf).ToSize();
 
 					int xOffset = 0;
-					// Centres the image, a 4px gap and the text as one block. With a 100px clip, a
+					// Centres the image, a 4px gap and the text as one block. With a 100px button, a
 					// 16px image and 40px of text, xOffset is 20, the image starts at 22 and the
 					// text at 40.
-					xOffset = (4 + img.Width + textRect.Width - e.ClipRectangle.Width) / -2;
+					xOffset = (4 + img.Width + textRect.Width - this.ClientRectangle.Width) / -2;
 					imageRectangle.X = xOffset + 2;
-					imageRectangle.Y = (e.ClipRectangle.Height - img.Height) / 2;
+					imageRectangle.Y = (this.ClientRectangle.Height - img.Height) / 2;
 					imageRectangle.Width = img.Width;
 					imageRectangle.Height = img.Height;
 
 					textRectangle.X = xOffset + imageRectangle.Width + 4;
-					textRectangle.Y = (e.ClipRectangle.Height - textRect.Height) / 2;
+					textRectangle.Y = (this.ClientRectangle.Height - textRect.Height) / 2;
 					textRectangle.Width = textRect.Width;
 					textRectangle.Height = textRect.Height;
 				}
@@ -256,6 +256,8 @@ namespace RenvoNo
 				img.MakeTransparent(this.ButtonTransparentColor);
 				e.Graphics.DrawImage(img, imageRectangle.X + offset, imageRectangle.Y + offset);
 			}
+
+			sf.Dispose();
 		}
 
 		private void ExImageButton_MouseUp(object sender, MouseEventArgs e)

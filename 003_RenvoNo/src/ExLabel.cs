@@ -172,6 +172,9 @@ namespace RenvoNo
 				g.Dispose();
 				g = null;
 			}
+
+			//書き換えたバッファを画面に反映
+			this.Invalidate();
 		}
 
 		private int calcedAutoHeight = -1;
@@ -235,6 +238,9 @@ namespace RenvoNo
 
 					} while (false == "".Equals(buf));
 				}
+
+				brushFore.Dispose();
+				brushFore = null;
 			}
 
 			if (0 != h)
@@ -270,7 +276,7 @@ namespace RenvoNo
 			{
 				this.bmpBuf.Dispose();
 			}
-			this.bmpBuf = new Bitmap(this.Width, this.Height);
+			this.bmpBuf = new Bitmap(Math.Max(1, this.Width), Math.Max(1, this.Height));
 		}
 	}
 }

@@ -424,8 +424,8 @@ namespace RenvoNo
 
             ActorItem user = ActorItem.CurrentUser;
 
-            // 自動ターゲット用に情報を整理する
-            Dictionary<uint, ActorItem> autoTargetList = null;
+            // 自動ターゲット用に情報を整理する（ユーザー不明の間は空のまま）
+            Dictionary<uint, ActorItem> autoTargetList = new Dictionary<uint, ActorItem>();
 
             // 対象が重複したら無視する
             Dictionary<string, bool> checkDup = new Dictionary<string, bool>();
@@ -820,7 +820,7 @@ namespace RenvoNo
                     // 空いてなければ一番古いものを上書き
                     if (-1 == empty && mainForm.Config.IsPopOldEXTarget)
                     {
-                        int seq = 9999;
+                        int seq = int.MaxValue;
 
                         for (int p = 0; p < MAX_EXTARGET_COUNT; p++)
                         {

@@ -83,6 +83,11 @@ namespace RenvoNo
         Dictionary<String, JobUIData> jobGuageInfo = new Dictionary<string, JobUIData>();
 
         /// <summary>
+        /// jobGuageInfoを複数のスレッドから扱うためのロック
+        /// </summary>
+        object lockJobGuageInfo = new object();
+
+        /// <summary>
         /// 表示予定のジョブの基礎情報
         /// </summary>
         Dictionary<String, JobUIBaseData> jobBaseData = new Dictionary<string, JobUIBaseData>();
@@ -107,7 +112,7 @@ namespace RenvoNo
             isForce = false;
 
 
-            // These handlers are attached here but are never detached on close.
+            // These handlers are detached again in FormClosing.
             mainForm.ArrivalPCData += MainForm_ArrivalPCData;
             mainForm.ArrivalActionData += MainForm_ArrivalActionData;
             mainForm.ArrivalCaptureLog += MainForm_ArrivalCaptureLog;
@@ -255,6 +260,16 @@ namespace RenvoNo
         /// <param name="e"></param>
         private void JobUIDialog_FormClosing(object sender, FormClosingEventArgs e)
         {
+            mainForm.ArrivalPCData -= MainForm_ArrivalPCData;
+            mainForm.ArrivalActionData -= MainForm_ArrivalActionData;
+            mainForm.ArrivalCaptureLog -= MainForm_ArrivalCaptureLog;
+
+            if (null != updateTimer)
+            {
+                updateTimer.Stop();
+                updateTimer.Dispose();
+            }
+
             // The window rectangle is saved only in the Normal state, so minimized or maximized
             // bounds are never persisted.
             if (FormWindowState.Normal == this.WindowState)
@@ -371,16 +386,18 @@ namespace RenvoNo
         /// </summary>
         private void ResetJobGuage()
         {
-
-            jobGuageInfo.Clear();
-
-            // Only summoner gauges are seeded, at zero. Any other job ends up with an empty gauge
-            // list.
-            if (Job.SMN == currentJob)
+            lock (lockJobGuageInfo)
             {
-                UpdateJobUICount("エーテルフロー", 0, true);
-                UpdateJobUICount("バハムートエーテル", 0, true);
-                UpdateJobUICount("トランス深度", 0, true);
+                jobGuageInfo.Clear();
+
+                // Only summoner gauges are seeded, at zero. Any other job ends up with an empty gauge
+                // list.
+                if (Job.SMN == currentJob)
+                {
+                    UpdateJobUICount("エーテルフロー", 0, true);
+                    UpdateJobUICount("バハムートエーテル", 0, true);
+                    UpdateJobUICount("トランス深度", 0, true);
+                }
             }
 
             UpdateData();
@@ -405,7 +422,10 @@ namespace RenvoNo
 
             if (null != widget)
             {
-                widget.UpdateData(playerInfo, jobGuageInfo);
+                lock (lockJobGuageInfo)
+                {
+                    widget.UpdateData(playerInfo, jobGuageInfo);
+                }
             }
         }
 
@@ -430,98 +450,101 @@ namespace RenvoNo
         {
             bool isNeedUpdate = false;
 
-            foreach (ChatLogItem log in logList)
+            lock (lockJobGuageInfo)
             {
-                // Only log lines whose LogType0 is 8 and LogType1 is 43 are parsed for actions.
-                if (8 == log.LogType0 && 43 == log.LogType1)
+                foreach (ChatLogItem log in logList)
                 {
-                    if (IsAction(log, "エーテルフロー"))
+                    // Only log lines whose LogType0 is 8 and LogType1 is 43 are parsed for actions.
+                    if (8 == log.LogType0 && 43 == log.LogType1)
                     {
+                        if (IsAction(log, "エーテルフロー"))
+                        {
 
-                        // The flow count is set to 3 minus the Bahamut aether count. For example,
-                        // with 1 aether the flow becomes 2, and UpdateJobUICount then clamps that
-                        // result to the flow's MaxCount.
-                        int count = (int)GetJobUIDataCount("バハムートエーテル");
-                        UpdateJobUICount("エーテルフロー", 3 - count, true);
-                        isNeedUpdate = true;
-                    }
-                    else if (IsAction(log, new String[] { "エナジードレイン", "ベイン", "ミアズマバースト", "ペインフレア" }))
-                    {
-                        // Each use spends one flow and gains one aether. Both results are clamped,
-                        // so spending at 0 flow still adds aether.
-                        UpdateJobUICount("エーテルフロー", -1, false);
-                        UpdateJobUICount("バハムートエーテル", 1, false);
-                        isNeedUpdate = true;
-                    }
-                    else if (IsAction(log, "トランス・バハムート"))
-                    {
-                        UpdateJobUICount("バハムートエーテル", 0, true);
-                        // The override value of 16 is clamped to MaxCount. SetTimerTo then
-                        // replaces the end time with now plus MaxCount seconds, and the next
-                        // refresh recomputes Count from that end time.
-                        UpdateJobUICount("トランス・バハムート", 16, true);
-                        SetTimerTo("トランス・バハムート");
+                            // The flow count is set to 3 minus the Bahamut aether count. For example,
+                            // with 1 aether the flow becomes 2, and UpdateJobUICount then clamps that
+                            // result to the flow's MaxCount.
+                            int count = (int)GetJobUIDataCount("バハムートエーテル");
+                            UpdateJobUICount("エーテルフロー", 3 - count, true);
+                            isNeedUpdate = true;
+                        }
+                        else if (IsAction(log, new String[] { "エナジードレイン", "ベイン", "ミアズマバースト", "ペインフレア" }))
+                        {
+                            // Each use spends one flow and gains one aether. Both results are clamped,
+                            // so spending at 0 flow still adds aether.
+                            UpdateJobUICount("エーテルフロー", -1, false);
+                            UpdateJobUICount("バハムートエーテル", 1, false);
+                            isNeedUpdate = true;
+                        }
+                        else if (IsAction(log, "トランス・バハムート"))
+                        {
+                            UpdateJobUICount("バハムートエーテル", 0, true);
+                            // The override value of 16 is clamped to MaxCount. SetTimerTo then
+                            // replaces the end time with now plus MaxCount seconds, and the next
+                            // refresh recomputes Count from that end time.
+                            UpdateJobUICount("トランス・バハムート", 16, true);
+                            SetTimerTo("トランス・バハムート");
 
-                        isNeedUpdate = true;
+                            isNeedUpdate = true;
+                        }
+                        else if (IsAction(log, "デスフレア"))
+                        {
+                            // Casting Deathflare ends the trance early. The gauge is removed directly
+                            // here, so the expiry branch below does not add depth a second time.
+                            UpdateJobUICount("トランス深度", 1, false);
+                            RemoveJobUI("トランス・バハムート");
+                            isNeedUpdate = true;
+                        }
+                        else if (IsAction(log, "サモン・バハムート"))
+                        {
+                            // No isNeedUpdate is set here. The redraw still happens within the same
+                            // call, because the new timer gauge forces it during the countdown loop.
+                            UpdateJobUICount("トランス深度", 0, true);
+                            UpdateJobUICount("サモン・バハムート", 20, true);
+                            SetTimerTo("サモン・バハムート");
+                           }
+
                     }
-                    else if (IsAction(log, "デスフレア"))
+                }
+
+                // カウント系の更新処理
+                DateTime now = DateTime.Now;
+                // Expired names are collected first and removed afterwards, because removing from the
+                // dictionary while enumerating its Keys would throw.
+                List<String> removalList = new List<string>();
+                foreach (String name in jobGuageInfo.Keys)
+                {
+
+                    JobUIData data = jobGuageInfo[name];
+
+                    // Gauges without an end time are counters and are left alone. Every timed gauge
+                    // forces a redraw on each pass.
+                    if (DateTime.MinValue == data.TimerTo)
                     {
-                        // Casting Deathflare ends the trance early. The gauge is removed directly
-                        // here, so the expiry branch below does not add depth a second time.
+                        continue;
+                    }
+
+                    TimeSpan diff = data.TimerTo.Subtract(now);
+                    // The remaining time is kept as fractional seconds. For example, 2500 ms left
+                    // gives a Count of 2.5, which the widget shows as 2.
+                    data.Count = diff.TotalMilliseconds / 1000;
+                    if (data.Count <= 0)
+                    {
+                        data.Count = 0;
+                        removalList.Add(name);
+                    }
+                    isNeedUpdate = true;
+                }
+
+                // 削除対象を削除
+                foreach (String name in removalList)
+                {
+                    RemoveJobUI(name);
+                    // A trance that runs out naturally also raises the trance depth by one, the same
+                    // as ending it with Deathflare.
+                    if ("トランス・バハムート".Equals(name))
+                    {
                         UpdateJobUICount("トランス深度", 1, false);
-                        RemoveJobUI("トランス・バハムート");
-                        isNeedUpdate = true;
                     }
-                    else if (IsAction(log, "サモン・バハムート"))
-                    {
-                        // No isNeedUpdate is set here. The redraw still happens within the same
-                        // call, because the new timer gauge forces it during the countdown loop.
-                        UpdateJobUICount("トランス深度", 0, true);
-                        UpdateJobUICount("サモン・バハムート", 20, true);
-                        SetTimerTo("サモン・バハムート");
-                       }
-
-                }
-            }
-
-            // カウント系の更新処理
-            DateTime now = DateTime.Now;
-            // Expired names are collected first and removed afterwards, because removing from the
-            // dictionary while enumerating its Keys would throw.
-            List<String> removalList = new List<string>();
-            foreach (String name in jobGuageInfo.Keys)
-            {
-
-                JobUIData data = jobGuageInfo[name];
-
-                // Gauges without an end time are counters and are left alone. Every timed gauge
-                // forces a redraw on each pass.
-                if (DateTime.MinValue == data.TimerTo)
-                {
-                    continue;
-                }
-
-                TimeSpan diff = data.TimerTo.Subtract(now);
-                // The remaining time is kept as fractional seconds. For example, 2500 ms left
-                // gives a Count of 2.5, which the widget shows as 2.
-                data.Count = diff.TotalMilliseconds / 1000;
-                if (data.Count <= 0)
-                {
-                    data.Count = 0;
-                    removalList.Add(name);
-                }
-                isNeedUpdate = true;
-            }
-
-            // 削除対象を削除
-            foreach (String name in removalList)
-            {
-                RemoveJobUI(name);
-                // A trance that runs out naturally also raises the trance depth by one, the same
-                // as ending it with Deathflare.
-                if ("トランス・バハムート".Equals(name))
-                {
-                    UpdateJobUICount("トランス深度", 1, false);
                 }
             }
 
@@ -713,11 +736,14 @@ namespace RenvoNo
         {
             // This fills the gauges with fixed sample values. The value of 100 is clamped to the
             // gauge's MaxCount, and no end time is set, so it does not count down.
-            jobGuageInfo.Clear();
-            UpdateJobUICount("エーテルフロー", 2, true);
-            UpdateJobUICount("バハムートエーテル", 1, true);
-            UpdateJobUICount("トランス深度", 1, true);
-            UpdateJobUICount("トランス・バハムート", 100, true);
+            lock (lockJobGuageInfo)
+            {
+                jobGuageInfo.Clear();
+                UpdateJobUICount("エーテルフロー", 2, true);
+                UpdateJobUICount("バハムートエーテル", 1, true);
+                UpdateJobUICount("トランス深度", 1, true);
+                UpdateJobUICount("トランス・バハムート", 100, true);
+            }
 
             UpdateData();
         }

@@ -57,6 +57,8 @@ namespace RenvoNo
 
         private void JobUIWidget_FormClosed(object sender, FormClosedEventArgs e)
         {
+            updateMonitorStatusTimer.Stop();
+            updateMonitorStatusTimer.Dispose();
         }
 
         private void UpdateMonitorStatusTimer_Elapsed(object sender, ElapsedEventArgs e)
@@ -170,11 +172,10 @@ namespace RenvoNo
                     guages.Sort(delegate (JobUIData jd0, JobUIData jd1)
                     {
                         // Entries without BaseData sort last, using 9999. A tie on Order falls
-                        // back to comparing names, which dereferences BaseData. Two entries
-                        // without BaseData would therefore throw here, and the catch below would
-                        // skip the frame.
+                        // back to comparing names when both entries have BaseData; otherwise
+                        // the tie stands.
                         int orderDiff = ((jd0.BaseData == null ? 9999 : jd0.BaseData.Order) - (jd1.BaseData == null ? 9999 : jd1.BaseData.Order));
-                        if (0 == orderDiff)
+                        if (0 == orderDiff && null != jd0.BaseData && null != jd1.BaseData)
                         {
                             orderDiff = jd0.BaseData.Name.CompareTo(jd1.BaseData.Name);
                         }
@@ -235,6 +236,7 @@ namespace RenvoNo
 
             Bitmap targetImage = (Bitmap)resource;
             g.DrawImage(targetImage, new Rectangle(x, y, 24, 32), 0, 0, 24, 32, GraphicsUnit.Pixel);
+            targetImage.Dispose();
 
             // カウント値を表示する
             String countText = "";

@@ -50,6 +50,8 @@ namespace RenvoNo
 				updateMonitorStatusTimer.Stop();
 				updateMonitorStatusTimer.Dispose();
 			}
+
+			bmpBufForLocation.Dispose();
 		}
 
 		/// <summary>
