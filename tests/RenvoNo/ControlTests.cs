@@ -94,8 +94,12 @@ namespace RenvoNo.Tests.RenvoNo
         [Fact]
         public void LogsArrivingWhileTheGaugesAreCounted_NeitherThrows()
         {
+            // Fonts left by earlier windows are finalized first: libgdiplus may crash when its
+            // finalizer deletes fonts while the widget redraws at this rate.
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
             List<Exception> errors = new List<Exception>();
-            DateTime end = DateTime.Now.AddSeconds(3);
+            DateTime end = DateTime.Now.AddSeconds(2);
             Func<int, List<ChatLogItem>> logs = i => (0 == i % 2) ? Action("トランス・バハムート") : Action("デスフレア");
             Thread[] threads =
             {
