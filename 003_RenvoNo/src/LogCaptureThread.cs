@@ -90,9 +90,11 @@ namespace RenvoNo
                 }
             }
 
-            if (this.logCaptureChildProgressThreadInst != null)
+            // Read once, as in StopMonitor, so the loop clearing it cannot leave null here.
+            LogCaptureChildProgreeThread progressThreadInst = this.logCaptureChildProgressThreadInst;
+            if (progressThreadInst != null)
             {
-                this.logCaptureChildProgressThreadInst.AbortThread();
+                progressThreadInst.AbortThread();
             }
 
             this.isEndThread = true;
