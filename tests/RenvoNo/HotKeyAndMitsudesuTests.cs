@@ -46,7 +46,9 @@ namespace RenvoNo.Tests.RenvoNo
                 {
                     form.SetData(new ActorResultEventArgs { Value = actors });
                     Assert.Equal(Color.FromArgb(255, 64, 64), Harness.F<ListView>(form, "listView1").Items[0].ForeColor);
-                    Assert.True(Harness.F<System.Media.SoundPlayer>(form, "player").IsLoadCompleted);
+                    // Mono's SoundPlayer.Play loads the file on its own thread.
+                    System.Media.SoundPlayer player = Harness.F<System.Media.SoundPlayer>(form, "player");
+                    Assert.True(System.Threading.SpinWait.SpinUntil(() => player.IsLoadCompleted, 5000));
                 }
             }
             finally
