@@ -228,14 +228,11 @@ namespace RenvoNoUpdater
         private string GetMD5FromFile(string filePath)
         {
             var md5crypto = new MD5CryptoServiceProvider();
-            var md5hash = "";
 
-            using (var fs = new System.IO.FileStream(filePath, System.IO.FileMode.Open, System.IO.FileAccess.Read))
+            using (var fs = new FileStream(filePath, FileMode.Open, FileAccess.Read))
             {
-                md5hash = BitConverter.ToString(md5crypto.ComputeHash(fs)).ToLower().Replace("-", "");
+                return BitConverter.ToString(md5crypto.ComputeHash(fs)).ToLower().Replace("-", "");
             }
-
-            return md5hash;
         }
 
         private bool DoExtract()
@@ -281,16 +278,13 @@ namespace RenvoNoUpdater
                     using var res = req.GetResponse();
 
                     using var s = res.GetResponseStream();
-                    var contLength = res.ContentLength;
 
-                    var readContTotal = 0;
                     var bytes = new byte[1024];
                     var readCont = 0;
 
                     while (true)
                     {
-                        readCont = s.Read(bytes, 0, 1024);
-                        readContTotal += readCont;
+                        readCont = s.Read(bytes, 0, bytes.Length);
 
                         if (readCont <= 0)
                         {
