@@ -71,7 +71,7 @@ namespace Plugin_BouyomiBridge
                 Pub.FormMain.Invoke(new MethodInvoker(delegate ()
                 {
                     retValue = CreateWavFile(text);
-                })); ;
+                }));
                 return retValue;
             }
 
