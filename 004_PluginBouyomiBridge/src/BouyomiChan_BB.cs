@@ -123,7 +123,7 @@ namespace Plugin_BouyomiBridge
         private string GetTextHash(string text)
         {
             var md5 = new MD5CryptoServiceProvider();
-            byte[] inputBytes = System.Text.Encoding.UTF8.GetBytes(text);
+            byte[] inputBytes = Encoding.UTF8.GetBytes(text);
             byte[] hash = md5.ComputeHash(inputBytes);
             StringBuilder sb = new StringBuilder();
 
