@@ -574,11 +574,11 @@ namespace Calvivel.View.ExListView
 		private void DoDrawData(Graphics g)
 		{
 				// 親リスト側が持っているイメージリストを取得
-			ImageList listView = null;
+			ImageList imageList = null;
 			if (m_parentView != null) {
 				if (m_parentView.SmallImageList != null)
 				{
-					listView = m_parentView.SmallImageList;
+					imageList = m_parentView.SmallImageList;
 				}
 			}
 
@@ -681,13 +681,13 @@ namespace Calvivel.View.ExListView
 				}
 					// 描画データがあれば、イメージと文字を描画
 				if (item != null) {
-					if ((listView != null) && (item.ImageIndex != -1)) {
+					if ((imageList != null) && (item.ImageIndex != -1)) {
 						// Icons are drawn at their native size at (5,1) in the row; the 11x11 size
 						// only places the icon.
 						Rectangle rectIcon = new Rectangle(rec.X, rec.Y, 11, 11);
 						rectIcon.X += 5;
 						rectIcon.Y += 1;
-						listView.Draw(g, rectIcon.X, rectIcon.Y, item.ImageIndex);
+						imageList.Draw(g, rectIcon.X, rectIcon.Y, item.ImageIndex);
 					}
 
 					Rectangle rectString = new Rectangle(rec.X, rec.Y, rec.Width, rec.Height);
