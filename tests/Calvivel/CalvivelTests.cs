@@ -112,9 +112,9 @@ namespace RenvoNo.Tests.Calvivel
             Assert.Equal(new[] { 1, 2, 3, 4 }, selected());
             list.SelectItemsWithShiftKey(3, 5);
             Assert.Equal(new[] { 3, 4, 5 }, selected());
-            list.SelectItemsWithAltKey(4);
-            list.SelectItemsWithAltKey(0);
-            list.SelectItemsWithAltKey(6);
+            list.SelectItemsWithCtrlKey(4);
+            list.SelectItemsWithCtrlKey(0);
+            list.SelectItemsWithCtrlKey(6);
             Assert.Equal(new[] { 0, 3, 5 }, selected());
 
             panel.SyncData();

@@ -171,7 +171,7 @@ namespace Calvivel.View.ExListView
             }
         }
 
-        public void SelectItemsWithAltKey(int index)
+        public void SelectItemsWithCtrlKey(int index)
         {
             if (index < this.Items.Count)
             {

@@ -104,7 +104,7 @@ namespace Calvivel.View.ExListView
 						m_parentView.SelectItemsWithShiftKey(m_prevIndex, itemIndex);
 					}
 					else if ((Control.ModifierKeys & Keys.Control) == Keys.Control) {
-						m_parentView.SelectItemsWithAltKey(itemIndex);
+						m_parentView.SelectItemsWithCtrlKey(itemIndex);
 					}
 					else {
 						m_parentView.SelectItems(itemIndex);
