@@ -51,10 +51,9 @@ namespace Calvivel.View.ExTreeListView
             if (Indent.Icon != this.TreeIndent || !item.IsExpandable())
                 return;
 
-            Rectangle foldRect;
             // The hit box must match the 8x8 square drawn in DrawSubItem; with SpaceIndentSize 12,
             // a level 2 row's box starts at Bounds.X + 4 + 24 = Bounds.X + 28.
-            foldRect = new Rectangle(hitInfo.Item.Bounds.X + 4 + item.GetLevel()*SpaceIndentSize, hitInfo.Item.Bounds.Y + 3, 8, 8);
+            Rectangle foldRect = new Rectangle(hitInfo.Item.Bounds.X + 4 + item.GetLevel()*SpaceIndentSize, hitInfo.Item.Bounds.Y + 3, 8, 8);
             // Only a click inside the fold box toggles; a click elsewhere on the row just selects
             // it.
             if(IsIncludePointInRect(foldRect,relPos))
