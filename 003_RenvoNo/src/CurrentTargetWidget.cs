@@ -79,77 +79,77 @@ namespace RenvoNo
 					Pen frontPen = new Pen(ColorPatternManager.Instance.GetColorPattern().TargetHPGageBorder);
 					Brush textBrush = new SolidBrush(ColorPatternManager.Instance.GetColorPattern().DefaultText);
 
-					Rectangle rect = new Rectangle(0, 0, 250, 20);
-					g.FillRectangle(backBrush, rect);
-					g.DrawRectangle(backPen, rect);
+					Rectangle titleRect = new Rectangle(0, 0, 250, 20);
+					g.FillRectangle(backBrush, titleRect);
+					g.DrawRectangle(backPen, titleRect);
 					StringFormat sf = new StringFormat();
 					sf.Alignment = StringAlignment.Center;
 					sf.LineAlignment = StringAlignment.Center;
-					g.DrawString("[ Current Target ]", font, textBrush, new Rectangle(rect.X, rect.Y + 1, rect.Width, rect.Height), sf);
+					g.DrawString("[ Current Target ]", font, textBrush, new Rectangle(titleRect.X, titleRect.Y + 1, titleRect.Width, titleRect.Height), sf);
 
-					Rectangle rect2 = new Rectangle(0, 24, 250, 40);
-					g.FillRectangle(backBrush, rect2);
-					g.DrawRectangle(backPen, rect2);
+					Rectangle contentRect = new Rectangle(0, 24, 250, 40);
+					g.FillRectangle(backBrush, contentRect);
+					g.DrawRectangle(backPen, contentRect);
 
-					Rectangle rect2f = new Rectangle(2, 26, 242, 16);
+					Rectangle nameRowRect = new Rectangle(2, 26, 242, 16);
 					ActorItem target = null;
 					if (this.targetInfo != null && this.targetInfo.CurrentTarget != null) {
 						target = this.targetInfo.CurrentTarget;
 					}
 					// The name area is 44 px narrower (242 → 198) so the name does not overlap the
-					// distance, which is drawn right-aligned in rect2f.
-					Rectangle rect2f1 = new Rectangle(rect2f.X, rect2f.Y, rect2f.Width - 44, rect2f.Height);
+					// distance, which is drawn right-aligned in nameRowRect.
+					Rectangle nameRect = new Rectangle(nameRowRect.X, nameRowRect.Y, nameRowRect.Width - 44, nameRowRect.Height);
 					sf.Alignment = StringAlignment.Near;
 					sf.LineAlignment = StringAlignment.Center;
 					sf.Trimming = StringTrimming.EllipsisCharacter;
 					g.DrawString(((target == null) ? "(no data)" : target.Name), font, textBrush,
-						new Rectangle(rect2f1.X, rect2f1.Y + 1, rect2f1.Width, rect2f1.Height), sf);
+						new Rectangle(nameRect.X, nameRect.Y + 1, nameRect.Width, nameRect.Height), sf);
 
-					Rectangle rect3 = new Rectangle(26, 44, 220, 16);
-					System.Drawing.Drawing2D.LinearGradientBrush hpBackBrush2 =
-						new System.Drawing.Drawing2D.LinearGradientBrush(rect3,
+					Rectangle gaugeRect = new Rectangle(26, 44, 220, 16);
+					System.Drawing.Drawing2D.LinearGradientBrush gaugeBrush =
+						new System.Drawing.Drawing2D.LinearGradientBrush(gaugeRect,
 							ColorPatternManager.Instance.GetColorPattern().TargetHPGageBackFrom,
 							ColorPatternManager.Instance.GetColorPattern().TargetHPGageBackTo,
 							System.Drawing.Drawing2D.LinearGradientMode.Vertical);
-					g.FillRectangle(hpBackBrush2, rect3);
-					hpBackBrush2.Dispose();
+					g.FillRectangle(gaugeBrush, gaugeRect);
+					gaugeBrush.Dispose();
 					int hpGageWidth = 0;
 					if (target != null) {
 						// HPPercent is a fraction. For example, 0.5 gives 110 of the 220 px, and
 						// "P2" later shows it as 50.00 %.
-						hpGageWidth = (int)(rect3.Width * (double)target.HPPercent);
+						hpGageWidth = (int)(gaugeRect.Width * (double)target.HPPercent);
 					}
 					// A zero-width rectangle makes LinearGradientBrush throw, so the fill is
 					// skipped. Below about 0.45 %, the width truncates to 0 (0.004 × 220 = 0.88 →
 					// 0).
 					if (hpGageWidth != 0) {
-						var rect3f = new Rectangle(rect3.X, rect3.Y, hpGageWidth, rect3.Height);
-						System.Drawing.Drawing2D.LinearGradientBrush hpFrontBrush2 =
-							new System.Drawing.Drawing2D.LinearGradientBrush(rect3f,
+						var hpRect = new Rectangle(gaugeRect.X, gaugeRect.Y, hpGageWidth, gaugeRect.Height);
+						System.Drawing.Drawing2D.LinearGradientBrush hpBrush =
+							new System.Drawing.Drawing2D.LinearGradientBrush(hpRect,
 							ColorPatternManager.Instance.GetColorPattern().TargetHPGageFrontFrom,
 								ColorPatternManager.Instance.GetColorPattern().TargetHPGageFrontTo,
 								System.Drawing.Drawing2D.LinearGradientMode.Vertical);
-						g.FillRectangle(hpFrontBrush2, rect3f);
-						g.DrawRectangle(frontPen, rect3f);
-						hpFrontBrush2.Dispose();
+						g.FillRectangle(hpBrush, hpRect);
+						g.DrawRectangle(frontPen, hpRect);
+						hpBrush.Dispose();
 					}
 					if (target != null) {
 						sf.Alignment = StringAlignment.Near;
 						sf.LineAlignment = StringAlignment.Center;
 						sf.Trimming = StringTrimming.EllipsisCharacter;
-						g.DrawString(target.HPCurrent.ToString("#,0"), font, textBrush, new Rectangle(rect3.X, rect3.Y + 2, rect3.Width, rect3.Height), sf);
+						g.DrawString(target.HPCurrent.ToString("#,0"), font, textBrush, new Rectangle(gaugeRect.X, gaugeRect.Y + 2, gaugeRect.Width, gaugeRect.Height), sf);
 						sf.Alignment = StringAlignment.Far;
-						g.DrawString(target.HPPercent.ToString("P2"), font, textBrush, new Rectangle(rect3.X, rect3.Y + 2, rect3.Width, rect3.Height), sf);
+						g.DrawString(target.HPPercent.ToString("P2"), font, textBrush, new Rectangle(gaugeRect.X, gaugeRect.Y + 2, gaugeRect.Width, gaugeRect.Height), sf);
 						if (this.playerInfo != null) {
 							// Straight-line 3D distance in game coordinates. For example,
 							// differences of 3, 4 and 0 give "5.00".
 							double d = Math.Sqrt(Math.Pow(target.X - this.playerInfo.X, 2) + Math.Pow(target.Y - this.playerInfo.Y, 2) + Math.Pow(target.Z - this.playerInfo.Z, 2));
-							g.DrawString(d.ToString("F2"), font, textBrush, new Rectangle(rect2f.X, rect2f.Y + 2, rect2f.Width, rect2f.Height), sf);
+							g.DrawString(d.ToString("F2"), font, textBrush, new Rectangle(nameRowRect.X, nameRowRect.Y + 2, nameRowRect.Width, nameRowRect.Height), sf);
 						}
 					}
 
 					// The border is drawn last so it sits on top of the fill.
-					g.DrawRectangle(frontPen, rect3);
+					g.DrawRectangle(frontPen, gaugeRect);
 
 					sf.Dispose();
 					textBrush.Dispose();
