@@ -250,7 +250,7 @@ namespace RenvoNo
 				{
 					return;
 				}
-				this.Opacity = (double)opacity / 100.0;
+				this.Opacity = opacity / 100.0;
 			}
 			catch (Exception)
 			{

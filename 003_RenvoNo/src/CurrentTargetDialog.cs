@@ -337,9 +337,9 @@ namespace RenvoNo
                 else
                 {
                     e.Graphics.DrawImage(
-                        (Image)this.bmpBuf,
-                        new RectangleF(0.0F, 0.0F, (float)this.bmpBuf.Width * (float)this.scale / 100.0F, (float)this.bmpBuf.Height * (float)this.scale / 100.0F),
-                        new RectangleF(0.0F, 0.0F, (float)this.bmpBuf.Width, (float)this.bmpBuf.Height),
+                        this.bmpBuf,
+                        new RectangleF(0.0F, 0.0F, (float)this.bmpBuf.Width * this.scale / 100.0F, (float)this.bmpBuf.Height * this.scale / 100.0F),
+                        new RectangleF(0.0F, 0.0F, this.bmpBuf.Width, this.bmpBuf.Height),
                         GraphicsUnit.Pixel);
                 }
             }
@@ -416,7 +416,7 @@ namespace RenvoNo
                     {
                         // HPPercent is a fraction from 0 to 1. For example, 0.5 fills 110 of the
                         // 220 px, and the P2 text below shows 50.00 with a percent sign.
-                        hpWidth = (int)(gaugeRect.Width * (double)targetData.HPPercent);
+                        hpWidth = (int)(gaugeRect.Width * targetData.HPPercent);
                     }
                     // A LinearGradientBrush cannot be built on a zero-width rectangle, so the fill
                     // is skipped at 0. Any HPPercent below 1/220 also truncates to 0 here.
@@ -494,7 +494,7 @@ namespace RenvoNo
             if (!this.IsDisposed)
             {
                 // Opacity takes 0.0 to 1.0, so 80 becomes 0.8.
-                this.Opacity = (double)opacity / 100.0;
+                this.Opacity = opacity / 100.0;
             }
         }
 

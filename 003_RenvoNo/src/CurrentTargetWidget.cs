@@ -117,7 +117,7 @@ namespace RenvoNo
 					if (target != null) {
 						// HPPercent is a fraction. For example, 0.5 gives 110 of the 220 px, and
 						// "P2" later shows it as 50.00 %.
-						hpGageWidth = (int)(gaugeRect.Width * (double)target.HPPercent);
+						hpGageWidth = (int)(gaugeRect.Width * target.HPPercent);
 					}
 					// A zero-width rectangle makes LinearGradientBrush throw, so the fill is
 					// skipped. Below about 0.45 %, the width truncates to 0 (0.004 × 220 = 0.88 →

@@ -260,7 +260,7 @@ namespace RenvoNo
 
                 this.isFirstBuf = false;
 
-                Graphics g = Graphics.FromImage((Image)this.bmpBuf);
+                Graphics g = Graphics.FromImage(this.bmpBuf);
 
                 Font FONT09BOLD = new Font(this.Font, FontStyle.Bold);
                 Brush txtBrush = new SolidBrush(ColorPatternManager.Instance.GetColorPattern().RenaudListText);
@@ -346,7 +346,7 @@ namespace RenvoNo
                 // パネル初期サイズ
                 int h = 24 + 28 * displayEnemyList.Count - 3;
                 // The scale field is a percentage; at 150, a height of 77 becomes 115.
-                int scaleH = (int)((double)h * ((double)this.scale / 100));
+                int scaleH = (int)(h * ((double)this.scale / 100));
                 if (this.Height != scaleH)
                 {
                     this.Height = scaleH;
