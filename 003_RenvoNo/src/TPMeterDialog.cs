@@ -110,7 +110,7 @@ namespace RenvoNo
             foregroundWindowCheckTimer.Enabled = true;
 
             updateMonitorStatusTimer = new System.Timers.Timer();
-            updateMonitorStatusTimer.Interval = 100;
+            updateMonitorStatusTimer.Interval = FORCE_UPDATE_INTERVAL;
             updateMonitorStatusTimer.Elapsed += new System.Timers.ElapsedEventHandler(this.updateMonitorStatusTimer_Elapsed);
             updateMonitorStatusTimer.Enabled = false;
         }
@@ -203,7 +203,7 @@ namespace RenvoNo
             {
                 // At a scale of 100 the buffer is copied pixel for pixel. Any other value
                 // stretches it. For example, 150 draws the 101x385 buffer as 151.5x577.5.
-                if (FORCE_UPDATE_INTERVAL == scale)
+                if (100 == scale)
                 {
                     e.Graphics.DrawImageUnscaled(bmpBuf, 0, 0, e.ClipRectangle.Width, e.ClipRectangle.Height);
                 }
@@ -386,13 +386,13 @@ namespace RenvoNo
 
             TimeSpan elapsedFromLastReceive = DateTime.Now.Subtract(this.lastUpdateStatusDT);
 
-            if (elapsedFromLastReceive.TotalMilliseconds >= 100)
+            if (elapsedFromLastReceive.TotalMilliseconds >= FORCE_UPDATE_INTERVAL)
             {
                 UpdateStatus(null);
                 UpdateView();
             }
 
-            updateMonitorStatusTimer.Interval = 100;
+            updateMonitorStatusTimer.Interval = FORCE_UPDATE_INTERVAL;
             updateMonitorStatusTimer.Enabled = true;
         }
 
