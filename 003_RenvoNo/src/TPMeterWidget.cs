@@ -11,8 +11,7 @@ namespace RenvoNo
     public partial class TPMeterWidget : BaseWidget
     {
         /// <summary>
-        /// Serves both as the 100 ms status-refresh interval and, in UpdateScale, as the 100% scale
-        /// value, so changing it changes both.
+        /// The status-refresh interval in milliseconds.
         /// </summary>
         private readonly int FORCE_UPDATE_INTERVAL = 100;
 
@@ -502,7 +501,7 @@ namespace RenvoNo
                 {
                     if (hudScale == 0)
                     {
-                        next = FORCE_UPDATE_INTERVAL;
+                        next = 100;
                     }
                     else
                     {
@@ -526,8 +525,8 @@ namespace RenvoNo
 
                 // At 100 the size is the default size. Otherwise it is scaled, e.g. a default
                 // width of 91 at scale 150 becomes 136.
-                this.Width = FORCE_UPDATE_INTERVAL == this.scale ? (int)this.defaultSize.Width : (int)(this.defaultSize.Width * this.scale / 100f);
-                this.Height = FORCE_UPDATE_INTERVAL == this.scale ? (int)this.defaultSize.Height : (int)(this.defaultSize.Height * this.scale / 100f);
+                this.Width = 100 == this.scale ? (int)this.defaultSize.Width : (int)(this.defaultSize.Width * this.scale / 100f);
+                this.Height = 100 == this.scale ? (int)this.defaultSize.Height : (int)(this.defaultSize.Height * this.scale / 100f);
             }
             catch (Exception)
             {
