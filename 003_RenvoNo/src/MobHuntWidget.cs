@@ -348,7 +348,7 @@ namespace RenvoNo
 
 			// 表示位置算出
 			PointF ptDis = new PointF((float)coo_rel.X, (float)coo_rel.Y);
-			PointF ptFixed = new PointF((float)(ptCenter.X + ptDis.X), (float)(ptCenter.Y + ptDis.Y));
+			PointF ptFixed = new PointF(ptCenter.X + ptDis.X, ptCenter.Y + ptDis.Y);
 
 			// 背景色
 			Color clLight = Utility.ModifyColor(clBase, 30);
@@ -442,7 +442,7 @@ namespace RenvoNo
 
 			// 表示位置算出
 			PointF ptDis = new PointF((float)coo_rel.X, (float)coo_rel.Y);
-			PointF ptFixed = new PointF((float)(ptCenter.X + ptDis.X), (float)(ptCenter.Y + ptDis.Y));
+			PointF ptFixed = new PointF(ptCenter.X + ptDis.X, ptCenter.Y + ptDis.Y);
 
 			// 矢印表示
 			PointF[] arrow = { new PointF(ptFixed.X, ptFixed.Y - 7), new PointF(ptFixed.X + 5, ptFixed.Y + 7), new PointF(ptFixed.X - 5, ptFixed.Y + 7) };

@@ -460,7 +460,7 @@ namespace RenvoNo
 
                 // IsTPMeterIgnoreOpacity forces full opacity. Otherwise a setting of 80 becomes
                 // 0.8.
-                var opacityValue = mainForm.Config.IsTPMeterIgnoreOpacity ? 1 : (double)((double)opacity / 100.0f);
+                var opacityValue = mainForm.Config.IsTPMeterIgnoreOpacity ? 1 : opacity / 100.0;
 
                 this.Opacity = opacityValue;
             }
@@ -525,8 +525,8 @@ namespace RenvoNo
 
                 // At 100 the size is the default size. Otherwise it is scaled, e.g. a default
                 // width of 91 at scale 150 becomes 136.
-                this.Width = 100 == this.scale ? (int)this.defaultSize.Width : (int)(this.defaultSize.Width * this.scale / 100f);
-                this.Height = 100 == this.scale ? (int)this.defaultSize.Height : (int)(this.defaultSize.Height * this.scale / 100f);
+                this.Width = 100 == this.scale ? this.defaultSize.Width : (int)(this.defaultSize.Width * this.scale / 100f);
+                this.Height = 100 == this.scale ? this.defaultSize.Height : (int)(this.defaultSize.Height * this.scale / 100f);
             }
             catch (Exception)
             {
@@ -599,7 +599,7 @@ namespace RenvoNo
                                         // 0,0.
                                         var rect = this.GetFF14Rectangle();
                                         var hudPosition = new Rectangle(0, 0, 0, 0);
-                                        var floatZoom = (float)1;
+                                        var floatZoom = 1f;
 
                                         // アドオンXYを参照してHUD位置を計算
                                         var addonInfo = this.ReadAddonFile(curAddonFilePath, "_PartyList_a");
