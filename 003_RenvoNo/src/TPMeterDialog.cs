@@ -41,17 +41,17 @@ namespace RenvoNo
                 // form. Their isLocked checks only cover events already delivered.
                 isLocked = value;
                 // とりあえずレイヤーウィンドウにしてマウス反応を切る方式にしとこう
-                int win32Api = User32.GetWindowLong(Handle, (int)User32.WindowLongParam.GWL_EXSTYLE);
+                int exStyle = User32.GetWindowLong(Handle, (int)User32.WindowLongParam.GWL_EXSTYLE);
 
                 if (isLocked)
                 {
-                    win32Api = win32Api | (int)User32.ExtendedWindowStyles.WS_EX_TRANSPARENT;
+                    exStyle = exStyle | (int)User32.ExtendedWindowStyles.WS_EX_TRANSPARENT;
                 }
                 else
                 {
-                    win32Api = win32Api & ~((int)User32.ExtendedWindowStyles.WS_EX_TRANSPARENT);
+                    exStyle = exStyle & ~((int)User32.ExtendedWindowStyles.WS_EX_TRANSPARENT);
                 }
-                User32.SetWindowLong(Handle, (int)User32.WindowLongParam.GWL_EXSTYLE, win32Api);
+                User32.SetWindowLong(Handle, (int)User32.WindowLongParam.GWL_EXSTYLE, exStyle);
 
                 // Redraw right away so the header appears or disappears with the lock state.
                 this.UpdateView();
@@ -245,20 +245,20 @@ namespace RenvoNo
             {
                 // 一回でも描画した瞬間にフラグは下ろす
                 this.isFirstBuf = false;
-                Graphics g1 = Graphics.FromImage(bmpBuf);
+                Graphics g = Graphics.FromImage(bmpBuf);
 
-                Font font2 = new Font(this.Font, System.Drawing.FontStyle.Bold);
+                Font boldFont = new Font(this.Font, System.Drawing.FontStyle.Bold);
 
                 // ブラシの作成
-                Brush brush1 = new SolidBrush(ColorPatternManager.Instance.GetColorPattern().DefaultBackground);
-                Pen pen1 = new Pen(ColorPatternManager.Instance.GetColorPattern().DefaultBorder);
-                Brush brush2 = new SolidBrush(ColorPatternManager.Instance.GetColorPattern().DefaultText);
+                Brush backBrush = new SolidBrush(ColorPatternManager.Instance.GetColorPattern().DefaultBackground);
+                Pen borderPen = new Pen(ColorPatternManager.Instance.GetColorPattern().DefaultBorder);
+                Brush textBrush = new SolidBrush(ColorPatternManager.Instance.GetColorPattern().DefaultText);
                 Brush defBrush = new SolidBrush(this.BackColor);
 
                 // 文字フォーマット
-                StringFormat format1 = new StringFormat();
-                format1.Alignment = StringAlignment.Center;
-                format1.LineAlignment = StringAlignment.Center;
+                StringFormat sf = new StringFormat();
+                sf.Alignment = StringAlignment.Center;
+                sf.LineAlignment = StringAlignment.Center;
 
                 // ディスプレイ歪みを軽減するため＋1
                 Rectangle baseTopRect = new Rectangle(0, 0, 90, 20);
@@ -269,15 +269,15 @@ namespace RenvoNo
                 if (this.isLocked == true)
                 {
                     // 描画しない
-                    g1.FillRectangle(defBrush, new Rectangle(0, 0, baseTopRect.Width + 1, baseTopRect.Height + 1));
+                    g.FillRectangle(defBrush, new Rectangle(0, 0, baseTopRect.Width + 1, baseTopRect.Height + 1));
                 }
                 else
                 {
                     // 背景部分
-                    g1.FillRectangle(brush1, baseTopRect);
-                    g1.DrawRectangle(pen1, baseTopRect);
+                    g.FillRectangle(backBrush, baseTopRect);
+                    g.DrawRectangle(borderPen, baseTopRect);
                     // 文字列描画
-                    g1.DrawString("[ TP Meter ]", font2, brush2, new Rectangle(baseTopRect.X, baseTopRect.Y + 1, baseTopRect.Width, baseTopRect.Height), format1);
+                    g.DrawString("[ TP Meter ]", boldFont, textBrush, new Rectangle(baseTopRect.X, baseTopRect.Y + 1, baseTopRect.Width, baseTopRect.Height), sf);
                 }
 
                 // ブラシの作成
@@ -310,7 +310,7 @@ namespace RenvoNo
                     Rectangle hpRect = new Rectangle(0, 24 + 40 * i, 88, 7);
                     if (isData == false)
                     {
-                        g1.FillRectangle(defBrush, new Rectangle(hpRect.Left, hpRect.Top, hpRect.Width + 1, hpRect.Height + 1));
+                        g.FillRectangle(defBrush, new Rectangle(hpRect.Left, hpRect.Top, hpRect.Width + 1, hpRect.Height + 1));
                     }
                     else
                     {
@@ -322,23 +322,23 @@ namespace RenvoNo
                         // background is skipped.
                         if (data.TPPercent != 1.0)
                         {
-                            g1.FillRectangle(hpBgBrush, hpRect);
+                            g.FillRectangle(hpBgBrush, hpRect);
                         }
-                        g1.FillRectangle(hpBrush, new Rectangle(hpRect.Left, hpRect.Top, adjustX, hpRect.Height));
-                        g1.DrawRectangle(hpPen, hpRect);
+                        g.FillRectangle(hpBrush, new Rectangle(hpRect.Left, hpRect.Top, adjustX, hpRect.Height));
+                        g.DrawRectangle(hpPen, hpRect);
                     }
 
                     // 歪み対策で+1
                     Rectangle hpTextRect = new Rectangle(hpRect.Right - 50, hpRect.Top + 8, 50, 20);
                     // The value area is cleared with a 3 px margin. That margin covers the 0..2 px
                     // offsets used for the outline below.
-                    g1.FillRectangle(defBrush, new Rectangle(hpTextRect.Left, hpTextRect.Top, hpTextRect.Width + 3, hpTextRect.Height + 3));
+                    g.FillRectangle(defBrush, new Rectangle(hpTextRect.Left, hpTextRect.Top, hpTextRect.Width + 3, hpTextRect.Height + 3));
                     if (isData)
                     {
                         // This overwrites the centred alignment used for the header. Every row
                         // after the first data row keeps the bottom-right alignment.
-                        format1.Alignment = StringAlignment.Far;
-                        format1.LineAlignment = StringAlignment.Far;
+                        sf.Alignment = StringAlignment.Far;
+                        sf.LineAlignment = StringAlignment.Far;
 
                         // The value is drawn nine times, offset 0..2 px in x and y, to build an
                         // outline. The final draw at +1,+1 sits in the centre of that halo.
@@ -346,10 +346,10 @@ namespace RenvoNo
                         {
                             for (int y = 0; y <= 2; y++)
                             {
-                                g1.DrawString(data.TP.ToString(), hpFont, hpTextBrush, new Rectangle(hpTextRect.Left + x, hpTextRect.Top + y, hpTextRect.Width, hpTextRect.Height), format1);
+                                g.DrawString(data.TP.ToString(), hpFont, hpTextBrush, new Rectangle(hpTextRect.Left + x, hpTextRect.Top + y, hpTextRect.Width, hpTextRect.Height), sf);
                             }
                         }
-                        g1.DrawString(data.TP.ToString(), hpFont, brush2, new Rectangle(hpTextRect.Left + 1, hpTextRect.Top + 1, hpTextRect.Width, hpTextRect.Height), format1);
+                        g.DrawString(data.TP.ToString(), hpFont, textBrush, new Rectangle(hpTextRect.Left + 1, hpTextRect.Top + 1, hpTextRect.Width, hpTextRect.Height), sf);
                     }
                 }
 
@@ -364,12 +364,12 @@ namespace RenvoNo
 
                 // ブラシ、ペンの解放
                 defBrush.Dispose();
-                format1.Dispose();
-                pen1.Dispose();
-                brush1.Dispose();
-                brush2.Dispose();
-                font2.Dispose();
-                g1.Dispose();
+                sf.Dispose();
+                borderPen.Dispose();
+                backBrush.Dispose();
+                textBrush.Dispose();
+                boldFont.Dispose();
+                g.Dispose();
             }
 
             // Invalidate only queues a repaint. ForceUpdateView adds Refresh when the repaint must
