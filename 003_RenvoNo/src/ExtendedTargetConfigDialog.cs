@@ -294,8 +294,8 @@ namespace RenvoNo
 
             Button btn = (Button)sender;
             Type tConfig = Type.GetType("RenvoNo.Configure");
-            int HotKeyMod = (int)0;
-            int HotKeyKey = (int)0;
+            int HotKeyMod = 0;
+            int HotKeyKey = 0;
 
             System.Reflection.PropertyInfo pInfoM = null;
             System.Reflection.PropertyInfo pInfoK = null;
@@ -448,7 +448,7 @@ namespace RenvoNo
 
                     // Duplicates are matched by name plus HP text, not by ID. Two entities with
                     // the same name and HP string count as one, and only the first is kept.
-                    string key = ((ActorItemBase)Entity).Name + "-" + ((ActorItemBase)Entity).HPString;
+                    string key = Entity.Name + "-" + Entity.HPString;
 
                     if (checkDup.ContainsKey(key))
                     {
@@ -460,9 +460,9 @@ namespace RenvoNo
 
                     // Only statuses cast by the current user count. One passing status is enough
                     // to qualify the enemy.
-                    foreach (StatusItem status in ((ActorItemBase)Entity).StatusItems)
+                    foreach (StatusItem status in Entity.StatusItems)
                     {
-                        if (status.CasterID != ((ActorItemBase)user).ID)
+                        if (status.CasterID != user.ID)
                         {
                             continue;
                         }
@@ -483,7 +483,7 @@ namespace RenvoNo
                         {
                             if (null != ex.Entity)
                             {
-                                if (((ActorItemBase)ex.Entity).ID == ((ActorItemBase)Entity).ID)
+                                if (ex.Entity.ID == Entity.ID)
                                 {
                                     isValidStatus = true;
                                     break;
@@ -494,9 +494,9 @@ namespace RenvoNo
 
                     if (isValidStatus)
                     {
-                        if (!autoTargetList.ContainsKey(((ActorItemBase)Entity).ID))
+                        if (!autoTargetList.ContainsKey(Entity.ID))
                         {
-                            autoTargetList.Add(((ActorItemBase)Entity).ID, Entity);
+                            autoTargetList.Add(Entity.ID, Entity);
                         }
                     }
                 }
@@ -517,23 +517,23 @@ namespace RenvoNo
                         // An entity missing from this frame's qualifying list is freed only once
                         // the grace period has passed. This covers a debuff briefly dropping off
                         // or the enemy briefly leaving the list.
-                        if (null != ex.Entity && !autoTargetList.ContainsKey(((ActorItemBase)ex.Entity).ID))
+                        if (null != ex.Entity && !autoTargetList.ContainsKey(ex.Entity.ID))
                         {
                             // リストにないものは EXPIRES_AUTO_TARGET_LIMIT 経過済みの場合削除
                             if (!(currentTime - ex.ActivateTime < EXPIRES_AUTO_TARGET_LIMIT))
                             {
-                                autoTargetList.Remove(((ActorItemBase)ex.Entity).ID);
+                                autoTargetList.Remove(ex.Entity.ID);
                                 ex.Entity = null;
                                 ex.Id = -1;
                                 isUpdated = true;
                             }
                         }
-                        else if (null != ex.Entity && autoTargetList.ContainsKey(((ActorItemBase)ex.Entity).ID))
+                        else if (null != ex.Entity && autoTargetList.ContainsKey(ex.Entity.ID))
                         {
                             // 死んでいる
-                            if (0 == ((ActorItemBase)autoTargetList[((ActorItemBase)ex.Entity).ID]).HPCurrent)
+                            if (0 == autoTargetList[ex.Entity.ID].HPCurrent)
                             {
-                                autoTargetList.Remove(((ActorItemBase)ex.Entity).ID);
+                                autoTargetList.Remove(ex.Entity.ID);
                                 ex.Entity = null;
                                 ex.Id = -1;
                                 isUpdated = true;
@@ -582,7 +582,7 @@ namespace RenvoNo
                             if (null != exTargetList[p].Entity)
                             {
                                 // すでに登録済みであれば、リストの中身を更新して時間更新したら次のエンティティに進む
-                                if (((ActorItemBase)exTargetList[p].Entity).ID == ((ActorItemBase)appendEntity).ID)
+                                if (exTargetList[p].Entity.ID == appendEntity.ID)
                                 {
                                     // A free slot may already have been noted earlier in this
                                     // scan. Clearing it stops an entity that already holds a slot
@@ -608,7 +608,7 @@ namespace RenvoNo
 
                         // A free slot alone is not enough. Enemies at 0 HP are never added, even
                         // though they may still be in the qualifying list.
-                        if (-1 != empty && 0 != ((ActorItemBase)appendEntity).HPCurrent)
+                        if (-1 != empty && 0 != appendEntity.HPCurrent)
                         {
                             idSequence++;
 
@@ -643,7 +643,7 @@ namespace RenvoNo
                                 continue;
                             }
 
-                            if (((ActorItemBase)w.Entity).ID == ((ActorItemBase)Entity).ID)
+                            if (w.Entity.ID == Entity.ID)
                             {
                                 // 死んだら解除する
                                 if (0 == Entity.HPCurrent)
