@@ -435,20 +435,20 @@ namespace RenvoNo
                 // 自動ターゲット
                 autoTargetList = new Dictionary<uint, ActorItem>();
 
-                foreach (ActorItem Entity in data)
+                foreach (ActorItem entity in data)
                 {
                     // プレイヤーとペット類は対象外
-                    if (Actor.Type.PC == Entity.Type ||
-                            Entity.Name.StartsWith("フェアリー・") ||
-                            Entity.Name.EndsWith("・エギ") ||
-                            Entity.Name.StartsWith("オートタレット"))
+                    if (Actor.Type.PC == entity.Type ||
+                            entity.Name.StartsWith("フェアリー・") ||
+                            entity.Name.EndsWith("・エギ") ||
+                            entity.Name.StartsWith("オートタレット"))
                     {
                         continue;
                     }
 
                     // Duplicates are matched by name plus HP text, not by ID. Two entities with
                     // the same name and HP string count as one, and only the first is kept.
-                    string key = Entity.Name + "-" + Entity.HPString;
+                    string key = entity.Name + "-" + entity.HPString;
 
                     if (checkDup.ContainsKey(key))
                     {
@@ -460,14 +460,14 @@ namespace RenvoNo
 
                     // Only statuses cast by the current user count. One passing status is enough
                     // to qualify the enemy.
-                    foreach (StatusItem status in Entity.StatusItems)
+                    foreach (StatusItem status in entity.StatusItems)
                     {
                         if (status.CasterID != user.ID)
                         {
                             continue;
                         }
 
-                        if (0 == GetCodeValidStatusForAutoTarget(status, user, Entity))
+                        if (0 == GetCodeValidStatusForAutoTarget(status, user, entity))
                         {
                             isValidStatus = true;
                             break;
@@ -483,7 +483,7 @@ namespace RenvoNo
                         {
                             if (null != ex.Entity)
                             {
-                                if (ex.Entity.ID == Entity.ID)
+                                if (ex.Entity.ID == entity.ID)
                                 {
                                     isValidStatus = true;
                                     break;
@@ -494,9 +494,9 @@ namespace RenvoNo
 
                     if (isValidStatus)
                     {
-                        if (!autoTargetList.ContainsKey(Entity.ID))
+                        if (!autoTargetList.ContainsKey(entity.ID))
                         {
-                            autoTargetList.Add(Entity.ID, Entity);
+                            autoTargetList.Add(entity.ID, entity);
                         }
                     }
                 }
@@ -627,13 +627,13 @@ namespace RenvoNo
                     exTargetListCopy.AddRange(exTargetList);
 
                     // 検知したエンティティのリストでなるべく更新する
-                    foreach (ActorItem Entity in data)
+                    foreach (ActorItem entity in data)
                     {
                         // If there is no current user, the first entity in the list stands in as
                         // the player passed to the widget.
                         if (null == user)
                         {
-                            user = Entity;
+                            user = entity;
                         }
 
                         foreach (ExTargetData w in exTargetList)
@@ -643,17 +643,17 @@ namespace RenvoNo
                                 continue;
                             }
 
-                            if (w.Entity.ID == Entity.ID)
+                            if (w.Entity.ID == entity.ID)
                             {
                                 // 死んだら解除する
-                                if (0 == Entity.HPCurrent)
+                                if (0 == entity.HPCurrent)
                                 {
                                     w.Entity = null;
                                     w.Id = -1;
                                 }
                                 else
                                 {
-                                    w.Entity = Entity;
+                                    w.Entity = entity;
                                 }
 
                                 isUpdated = true;
@@ -689,11 +689,11 @@ namespace RenvoNo
         /// reason: 1 means the target is not a monster, 2 means the status is invalid, unnamed or
         /// about to expire, and 3 means it is one of the excluded song statuses.
         /// </summary>
-        private int GetCodeValidStatusForAutoTarget(StatusItem se, ActorItem CurrentPlayer, ActorItem TargetInfo)
+        private int GetCodeValidStatusForAutoTarget(StatusItem se, ActorItem currentPlayer, ActorItem target)
         {
             int rstCd = 0;
 
-            if (Actor.Type.Monster != TargetInfo.Type)
+            if (Actor.Type.Monster != target.Type)
             {
                 return 1;
             }
