@@ -31,9 +31,9 @@ namespace RenvoNo
         /// <summary>
         /// Phase and in-phase time stay -1 until assigned to a phase.
         /// </summary>
-        public AvatorScheduleDetailData(int t)
+        public AvatorScheduleDetailData(int timeSec)
         {
-            this.TimeSec = t;
+            this.TimeSec = timeSec;
             this.Phase = -1;
             this.TimeSecInPhase = -1;
             this.IsRead = false;
