@@ -118,7 +118,7 @@ namespace RenvoNo
 			}
 
 			// The path is relative to the current working directory.
-			bool saveResult = Utility.SaveTSVByArray("data/chat_tab.dat", rows);
+			bool saveResult = Utility.SaveTSVByArray(Consts.FILE_CHAT_TAB_DATA, rows);
 			if(!saveResult)
 			{
 				MessageBox.Show("チャットタブ情報ファイルの書き込み失敗しました。", "エラー", MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -129,9 +129,9 @@ namespace RenvoNo
 		{
 			this.chatTabList.Clear();
 
-			if(File.Exists("data/chat_tab.dat"))
+			if(File.Exists(Consts.FILE_CHAT_TAB_DATA))
 			{
-				List<string[]> rows = Utility.LoadTSVByArray("data/chat_tab.dat");
+				List<string[]> rows = Utility.LoadTSVByArray(Consts.FILE_CHAT_TAB_DATA);
 				if(rows != null)
 				{
 					foreach(string[] row in rows)

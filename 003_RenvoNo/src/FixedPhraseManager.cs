@@ -65,11 +65,11 @@ namespace RenvoNo
             fixedPhraseMap.Clear();
             // A missing file is silent and leaves the map empty, so every tag translates to the
             // unknown marker.
-            if (!File.Exists("data/fixed_phrase.dat"))
+            if (!File.Exists(Consts.FILE_FIXED_PHRASE))
             {
                 return;
             }
-            List<string[]> dataList = Utility.LoadTSVByArray("data/fixed_phrase.dat");
+            List<string[]> dataList = Utility.LoadTSVByArray(Consts.FILE_FIXED_PHRASE);
             // A null result means the file exists but could not be read, which is reported, unlike
             // a missing file.
             if (null == dataList)

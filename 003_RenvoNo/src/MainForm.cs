@@ -91,7 +91,7 @@ namespace RenvoNo
         private void MainForm_Load(object sender, EventArgs e)
         {
             //XML設定ファイルの読み込み
-            Config = Calvivel.Lib.Configure.AbstractConfigure.LoadXMLConfigure<Configure>("data/config.xml"); ;
+            Config = Calvivel.Lib.Configure.AbstractConfigure.LoadXMLConfigure<Configure>(Consts.FILE_CONFIG);
             ColorPatternManager.InitInstance(Config);
             //設定を画面に表示
             isForce = true;
@@ -1069,7 +1069,7 @@ namespace RenvoNo
                     sc.Arguments = "/startup";                 //コマンドライン引数
                     sc.TargetPath = targetFile.FullName;       //ターゲットのパス
                     sc.WorkingDirectory = targetFile.DirectoryName;
-                    sc.IconLocation = Utility.ResolvePath("data/icon.ico");       //アイコン位置
+                    sc.IconLocation = Utility.ResolvePath(Consts.FILE_ICON);       //アイコン位置
                     sc.Description = "FF14棒読みちゃん";               //ショートカットの説明
                     sc.Save();
                 }
