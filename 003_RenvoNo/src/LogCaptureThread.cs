@@ -22,7 +22,7 @@ namespace RenvoNo
         /// <summary>
         /// -1 matches no real status, so the first OnUpdateMonitorStatus call is always sent.
         /// </summary>
-        private int monitorStatus = -1; // 監視状態（0：停止中、1：ログ検索中、2：ログ監視中）
+        private int monitorStatus = Consts.MONITOR_NONE; // 監視状態（0：停止中、1：ログ検索中、2：ログ監視中）
         private string monitorText = ""; // 監視状態メッセージ
 
         public LogCaptureThread(MainForm mainForm)
@@ -110,7 +110,7 @@ namespace RenvoNo
 
             bool isFast = false;
             bool isFail = false;
-            OnUpdateMonitorStatus(0, "監視停止中");
+            OnUpdateMonitorStatus(Consts.MONITOR_STOP, "監視停止中");
             while (true)
             {
                 if (isFast == false)
@@ -142,7 +142,7 @@ namespace RenvoNo
 
                 if (this.isMonitorLog == false)
                 {
-                    OnUpdateMonitorStatus(0, "監視停止中");
+                    OnUpdateMonitorStatus(Consts.MONITOR_STOP, "監視停止中");
                     continue;
                 }
 
@@ -151,7 +151,7 @@ namespace RenvoNo
                     this.mi = LogManipulate.FFXIVLogMemoryInfo.Create();
                     if (this.mi == null)
                     {
-                        OnUpdateMonitorStatus(0, "FF14未起動");
+                        OnUpdateMonitorStatus(Consts.MONITOR_STOP, "FF14未起動");
                         isFail = true;
                         continue;
                     }
@@ -163,7 +163,7 @@ namespace RenvoNo
                     this.logCaptureChildProgressThread = new System.Threading.Thread(this.logCaptureChildProgressThreadInst.Run);
                     this.logCaptureChildProgressThread.Start();
 
-                    OnUpdateMonitorStatus(1, "ログ検索中");
+                    OnUpdateMonitorStatus(Consts.MONITOR_SEARCH_LOG, "ログ検索中");
 
                     // This blocks until the search finishes or is cancelled. Meanwhile the
                     // progress thread polls mi.Progress every 500 ms and reports any change as
@@ -183,7 +183,7 @@ namespace RenvoNo
                         // search.
                         if (this.isMonitorLog == false)
                         {
-                            OnUpdateMonitorStatus(0, "監視停止中");
+                            OnUpdateMonitorStatus(Consts.MONITOR_STOP, "監視停止中");
                         }
                         else
                         {
@@ -192,14 +192,14 @@ namespace RenvoNo
                                 break;
                             }
 
-                            OnUpdateMonitorStatus(0, "ログ取得失敗");
+                            OnUpdateMonitorStatus(Consts.MONITOR_STOP, "ログ取得失敗");
                         }
 
                         isFail = true;
                         continue;
                     }
 
-                    OnUpdateMonitorStatus(2, "ログ監視中");
+                    OnUpdateMonitorStatus(Consts.MONITOR_RUN, "ログ監視中");
 
                     // ログ監視
                     this.logCaptureChildMonitorThreadInst = new LogCaptureChildMonitorThread(this.mi);
@@ -250,18 +250,18 @@ namespace RenvoNo
                     if (this.isTmpBreak == true)
                     {
                         this.isTmpBreak = false;
-                        OnUpdateMonitorStatus(0, "監視停止中");
+                        OnUpdateMonitorStatus(Consts.MONITOR_STOP, "監視停止中");
                         isFail = true;
                     }
                     else
                     {
                         if (this.isMonitorLog == false)
                         {
-                            OnUpdateMonitorStatus(0, "監視停止中");
+                            OnUpdateMonitorStatus(Consts.MONITOR_STOP, "監視停止中");
                             isFail = true;
                         }
                         else { 
-                            OnUpdateMonitorStatus(0, "監視停止中");
+                            OnUpdateMonitorStatus(Consts.MONITOR_STOP, "監視停止中");
                             break;
                         }
                     }
@@ -269,7 +269,7 @@ namespace RenvoNo
                 catch (Exception ex)
                 {
                     Console.WriteLine("** main capture thread exception:" + ex.Message);
-                    OnUpdateMonitorStatus(0, "エラー発生：監視停止中");
+                    OnUpdateMonitorStatus(Consts.MONITOR_STOP, "エラー発生：監視停止中");
                     isFail = true;
 
                     // A search that threw leaves its progress thread running; it is stopped as
@@ -331,7 +331,7 @@ namespace RenvoNo
             if (this.Progress != newProgress)
             {
                 this.Progress = newProgress;
-                OnUpdateMonitorStatus(1, "ログ検索中(" + newProgress.ToString() + ")");
+                OnUpdateMonitorStatus(Consts.MONITOR_SEARCH_LOG, "ログ検索中(" + newProgress.ToString() + ")");
             }
         }
 

@@ -349,7 +349,7 @@ namespace RenvoNo
                 return;
             }
 
-            Color statusColor = 0 == monitorStatus ? Color.Red : Color.Blue;
+            Color statusColor = Consts.MONITOR_STOP == monitorStatus ? Color.Red : Color.Blue;
             // The label and colour change only when the text changes. Status 0 shows in red and
             // any other status in blue.
             if (!lbMonitorStatus.Text.Equals(monitorMessage))
@@ -753,7 +753,7 @@ namespace RenvoNo
 
                 // The status is set here because after StopMonitor the capture thread may send no
                 // further update.
-                monitorStatus = 0;
+                monitorStatus = Consts.MONITOR_STOP;
                 monitorMessage = "監視停止中";
                 UpdateMonitorStatus();
             }
