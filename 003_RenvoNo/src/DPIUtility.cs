@@ -29,11 +29,11 @@ namespace RenvoNo
 		}
 		private void CheckDPI()
 		{
-			IntPtr hdc = (IntPtr)User32.GetDC(IntPtr.Zero);
+			IntPtr hdc = User32.GetDC(IntPtr.Zero);
 			this.rawDPI = GDI32.GetDeviceCaps(hdc, 88);
 			User32.ReleaseDC(IntPtr.Zero, hdc);
 			// This is a ratio rather than a percentage. For example, 144 DPI gives 1.5.
-			this.dpiPercent = unchecked((double)this.rawDPI / 96.0);
+			this.dpiPercent = (double)this.rawDPI / DEFAULT_DPI;
 			this.isDefaultDPI = (this.rawDPI == DEFAULT_DPI);
 		}
 		public int AdjustInt(int value)
@@ -42,7 +42,7 @@ namespace RenvoNo
 			if (!this.isDefaultDPI)
 			{
 				// Multiplies and truncates. At 1.5, 10 becomes 15 and 7 becomes 10.
-				result = (int)unchecked((double)value * this.dpiPercent);
+				result = (int)(value * this.dpiPercent);
 			}
 			else
 			{
@@ -102,7 +102,7 @@ namespace RenvoNo
 			{
 				// This is the inverse of AdjustInt. It divides and truncates, so at 1.5, 300
 				// becomes 200.
-				result = (int)unchecked((double)value / this.dpiPercent);
+				result = (int)(value / this.dpiPercent);
 			}
 			else
 			{
@@ -115,7 +115,7 @@ namespace RenvoNo
 			float result;
 			if (!this.isDefaultDPI)
 			{
-				result = (float)unchecked((double)value / this.dpiPercent);
+				result = (float)(value / this.dpiPercent);
 			}
 			else
 			{
