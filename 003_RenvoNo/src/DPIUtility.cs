@@ -16,7 +16,7 @@ namespace RenvoNo
 		private static DPIUtility instance;
 		private int rawDPI;
 		private bool isDefaultDPI;
-		private double dpiPercent = 100d;
+		private double dpiScale = 100d;
 
 		public static DPIUtility Instance { get => instance ?? (instance = new DPIUtility()); set => instance = value; }
 		private DPIUtility()
@@ -33,7 +33,7 @@ namespace RenvoNo
 			this.rawDPI = GDI32.GetDeviceCaps(hdc, 88);
 			User32.ReleaseDC(IntPtr.Zero, hdc);
 			// This is a ratio rather than a percentage. For example, 144 DPI gives 1.5.
-			this.dpiPercent = (double)this.rawDPI / DEFAULT_DPI;
+			this.dpiScale = (double)this.rawDPI / DEFAULT_DPI;
 			this.isDefaultDPI = (this.rawDPI == DEFAULT_DPI);
 		}
 		public int AdjustInt(int value)
@@ -42,7 +42,7 @@ namespace RenvoNo
 			if (!this.isDefaultDPI)
 			{
 				// Multiplies and truncates. At 1.5, 10 becomes 15 and 7 becomes 10.
-				result = (int)(value * this.dpiPercent);
+				result = (int)(value * this.dpiScale);
 			}
 			else
 			{
@@ -55,7 +55,7 @@ namespace RenvoNo
 			double result;
 			if (!this.isDefaultDPI)
 			{
-				result = value * this.dpiPercent;
+				result = value * this.dpiScale;
 			}
 			else
 			{
@@ -68,7 +68,7 @@ namespace RenvoNo
 			float result;
 			if (!this.isDefaultDPI)
 			{
-				result = value * (float)this.dpiPercent;
+				result = value * (float)this.dpiScale;
 			}
 			else
 			{
@@ -102,7 +102,7 @@ namespace RenvoNo
 			{
 				// This is the inverse of AdjustInt. It divides and truncates, so at 1.5, 300
 				// becomes 200.
-				result = (int)(value / this.dpiPercent);
+				result = (int)(value / this.dpiScale);
 			}
 			else
 			{
@@ -115,7 +115,7 @@ namespace RenvoNo
 			float result;
 			if (!this.isDefaultDPI)
 			{
-				result = (float)(value / this.dpiPercent);
+				result = (float)(value / this.dpiScale);
 			}
 			else
 			{
