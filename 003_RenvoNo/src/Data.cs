@@ -86,11 +86,11 @@ namespace RenvoNo
             // Never null after construction, so callers can add types without a null check.
             MessageTypeList = new List<string>();
             MessageCondition = "";
-            RunType = 0;
+            RunType = Consts.RUNTYPE_READ_MESSAGE;
             IsReadName = false;
             FixedMessage = "";
             SoundFile = "";
-            VoiceType = 0;
+            VoiceType = Consts.VOICETYPE_DEFAULT;
         }
         /// <summary>
         /// 文字列化
@@ -118,7 +118,7 @@ namespace RenvoNo
             // check.
             Text = "";
             IsTest = false;
-            VoiceType = 0;
+            VoiceType = Consts.VOICETYPE_DEFAULT;
         }
 
         /// <summary>
@@ -128,14 +128,14 @@ namespace RenvoNo
         {
             Text = text;
             IsTest = false;
-            VoiceType = 0;
+            VoiceType = Consts.VOICETYPE_DEFAULT;
         }
 
         public BouyomiData(string text, bool isTest)
         {
             Text = text;
             IsTest = isTest;
-            VoiceType = 0;
+            VoiceType = Consts.VOICETYPE_DEFAULT;
         }
 
         public BouyomiData(string text, bool isTest, int voiceType)
