@@ -123,8 +123,7 @@ namespace RenvoNo.src.control
                     ListViewItem item = new ListViewItem();
                     // This produces text such as "1.50m PC#1", using the current culture's decimal
                     // separator.
-                    string text = $"{data.Distance:f2}" + "m "+ data.Name;
-                    item.Text = text;
+                    item.Text = $"{data.Distance:f2}" + "m "+ data.Name;
                     // The test is strict, so 2.00 is not flagged. However, 1.999 displays as
                     // "2.00m" in red.
                     if (data.Distance < 2)
