@@ -7,7 +7,7 @@ namespace RenvoNo
 	{
 		public const RegexOptions DefaultOptions = RegexOptions.Compiled | RegexOptions.ExplicitCapture;
 
-		public static readonly Regex Romans = new Regex("(?<roman>\\b[IVXLCDM]+\\b)", RegexOptions.Compiled | RegexOptions.ExplicitCapture);
+		public static readonly Regex Romans = new Regex("(?<roman>\\b[IVXLCDM]+\\b)", DefaultOptions);
 
 		public static bool IsValidRegex(string pattern)
 		{
