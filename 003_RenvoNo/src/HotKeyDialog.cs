@@ -20,7 +20,7 @@ namespace RenvoNo
             foreach (var key in Enum.GetValues(typeof(Keys)))
             {
                 var val = (int)key;
-                if (32 <= val && val <= 135)
+                if ((int)Keys.Space <= val && val <= (int)Keys.F24)
                 {
                     this.cbKeys.Items.Add(key.ToString());
                 }
