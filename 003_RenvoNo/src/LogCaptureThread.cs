@@ -4,7 +4,6 @@ using System.Threading;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using RenvoNo;
 
 namespace RenvoNo
 {
