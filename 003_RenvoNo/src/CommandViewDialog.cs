@@ -81,9 +81,7 @@ namespace RenvoNo
 
 			// Both conditions must hold. SetVisibleStatus(false) hides the dialog even while the
 			// game is in front.
-			bool visibleStatus = (isForeground && this.isVisibleStatus);
-
-			this.SetVisible(visibleStatus);
+			this.SetVisible(isForeground && this.isVisibleStatus);
 		}
 		/// <summary>Control to set visible status allowing multithread access.</summary>
 		/// <param name="isVisible">The flag if this dialog should be visible or not</param>

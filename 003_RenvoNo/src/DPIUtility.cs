@@ -154,8 +154,7 @@ namespace RenvoNo
 		{
 			// Only the size is scaled. The new Font uses the default style, so bold or italic on
 			// the old font is not carried over.
-			Font font = new Font(ctrl.Font.FontFamily, this.AdjustFloat2(ctrl.Font.Size));
-			ctrl.Font = font;
+			ctrl.Font = new Font(ctrl.Font.FontFamily, this.AdjustFloat2(ctrl.Font.Size));
 		}
 	}
 }
