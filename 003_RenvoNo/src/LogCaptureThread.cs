@@ -158,7 +158,7 @@ namespace RenvoNo
                     // 先頭ログの解析
                     this.Progress = 0;
                     this.logCaptureChildProgressThreadInst = new LogCaptureChildProgreeThread(this.mi);
-                    this.logCaptureChildProgressThreadInst.ProgressSearchLog += this.logProgressThreadInst_ProgressSearchLog;
+                    this.logCaptureChildProgressThreadInst.ProgressSearchLog += this.logCaptureChildProgressThreadInst_ProgressSearchLog;
                     this.logCaptureChildProgressThread = new System.Threading.Thread(this.logCaptureChildProgressThreadInst.Run);
                     this.logCaptureChildProgressThread.Start();
 
@@ -320,7 +320,7 @@ namespace RenvoNo
             Console.WriteLine("end thread:LogCaptureThread");
         }
 
-        private void logProgressThreadInst_ProgressSearchLog(object sender, GenericEventArgs e)
+        private void logCaptureChildProgressThreadInst_ProgressSearchLog(object sender, GenericEventArgs e)
         {
             OnProgressSearchLog((int)(e.Value), false, false);
         }
