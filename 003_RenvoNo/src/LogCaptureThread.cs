@@ -4,7 +4,6 @@ using System.Threading;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using RenvoNo;
 
 namespace RenvoNo
 {
@@ -22,7 +21,7 @@ namespace RenvoNo
         /// <summary>
         /// -1 matches no real status, so the first OnUpdateMonitorStatus call is always sent.
         /// </summary>
-        private int monitorStatus = -1; // 監視状態（0：停止中、1：ログ検索中、2：ログ監視中）
+        private int monitorStatus = Consts.MONITOR_NONE; // 監視状態（0：停止中、1：ログ検索中、2：ログ監視中）
         private string monitorText = ""; // 監視状態メッセージ
 
         public LogCaptureThread(MainForm mainForm)
@@ -110,7 +109,7 @@ namespace RenvoNo
 
             bool isFast = false;
             bool isFail = false;
-            OnUpdateMonitorStatus(0, "監視停止中");
+            OnUpdateMonitorStatus(Consts.MONITOR_STOP, "監視停止中");
             while (true)
             {
                 if (isFast == false)
@@ -142,7 +141,7 @@ namespace RenvoNo
 
                 if (this.isMonitorLog == false)
                 {
-                    OnUpdateMonitorStatus(0, "監視停止中");
+                    OnUpdateMonitorStatus(Consts.MONITOR_STOP, "監視停止中");
                     continue;
                 }
 
@@ -151,7 +150,7 @@ namespace RenvoNo
                     this.mi = LogManipulate.FFXIVLogMemoryInfo.Create();
                     if (this.mi == null)
                     {
-                        OnUpdateMonitorStatus(0, "FF14未起動");
+                        OnUpdateMonitorStatus(Consts.MONITOR_STOP, "FF14未起動");
                         isFail = true;
                         continue;
                     }
@@ -159,11 +158,11 @@ namespace RenvoNo
                     // 先頭ログの解析
                     this.Progress = 0;
                     this.logCaptureChildProgressThreadInst = new LogCaptureChildProgreeThread(this.mi);
-                    this.logCaptureChildProgressThreadInst.ProgressSearchLog += this.logProgressThreadInst_ProgressSearchLog;
+                    this.logCaptureChildProgressThreadInst.ProgressSearchLog += this.logCaptureChildProgressThreadInst_ProgressSearchLog;
                     this.logCaptureChildProgressThread = new System.Threading.Thread(this.logCaptureChildProgressThreadInst.Run);
                     this.logCaptureChildProgressThread.Start();
 
-                    OnUpdateMonitorStatus(1, "ログ検索中");
+                    OnUpdateMonitorStatus(Consts.MONITOR_SEARCH_LOG, "ログ検索中");
 
                     // This blocks until the search finishes or is cancelled. Meanwhile the
                     // progress thread polls mi.Progress every 500 ms and reports any change as
@@ -183,7 +182,7 @@ namespace RenvoNo
                         // search.
                         if (this.isMonitorLog == false)
                         {
-                            OnUpdateMonitorStatus(0, "監視停止中");
+                            OnUpdateMonitorStatus(Consts.MONITOR_STOP, "監視停止中");
                         }
                         else
                         {
@@ -192,14 +191,14 @@ namespace RenvoNo
                                 break;
                             }
 
-                            OnUpdateMonitorStatus(0, "ログ取得失敗");
+                            OnUpdateMonitorStatus(Consts.MONITOR_STOP, "ログ取得失敗");
                         }
 
                         isFail = true;
                         continue;
                     }
 
-                    OnUpdateMonitorStatus(2, "ログ監視中");
+                    OnUpdateMonitorStatus(Consts.MONITOR_RUN, "ログ監視中");
 
                     // ログ監視
                     this.logCaptureChildMonitorThreadInst = new LogCaptureChildMonitorThread(this.mi);
@@ -250,18 +249,18 @@ namespace RenvoNo
                     if (this.isTmpBreak == true)
                     {
                         this.isTmpBreak = false;
-                        OnUpdateMonitorStatus(0, "監視停止中");
+                        OnUpdateMonitorStatus(Consts.MONITOR_STOP, "監視停止中");
                         isFail = true;
                     }
                     else
                     {
                         if (this.isMonitorLog == false)
                         {
-                            OnUpdateMonitorStatus(0, "監視停止中");
+                            OnUpdateMonitorStatus(Consts.MONITOR_STOP, "監視停止中");
                             isFail = true;
                         }
                         else { 
-                            OnUpdateMonitorStatus(0, "監視停止中");
+                            OnUpdateMonitorStatus(Consts.MONITOR_STOP, "監視停止中");
                             break;
                         }
                     }
@@ -269,7 +268,7 @@ namespace RenvoNo
                 catch (Exception ex)
                 {
                     Console.WriteLine("** main capture thread exception:" + ex.Message);
-                    OnUpdateMonitorStatus(0, "エラー発生：監視停止中");
+                    OnUpdateMonitorStatus(Consts.MONITOR_STOP, "エラー発生：監視停止中");
                     isFail = true;
 
                     // A search that threw leaves its progress thread running; it is stopped as
@@ -321,7 +320,7 @@ namespace RenvoNo
             Console.WriteLine("end thread:LogCaptureThread");
         }
 
-        private void logProgressThreadInst_ProgressSearchLog(object sender, GenericEventArgs e)
+        private void logCaptureChildProgressThreadInst_ProgressSearchLog(object sender, GenericEventArgs e)
         {
             OnProgressSearchLog((int)(e.Value), false, false);
         }
@@ -331,7 +330,7 @@ namespace RenvoNo
             if (this.Progress != newProgress)
             {
                 this.Progress = newProgress;
-                OnUpdateMonitorStatus(1, "ログ検索中(" + newProgress.ToString() + ")");
+                OnUpdateMonitorStatus(Consts.MONITOR_SEARCH_LOG, "ログ検索中(" + newProgress.ToString() + ")");
             }
         }
 

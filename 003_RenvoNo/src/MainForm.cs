@@ -91,7 +91,7 @@ namespace RenvoNo
         private void MainForm_Load(object sender, EventArgs e)
         {
             //XML設定ファイルの読み込み
-            Config = Calvivel.Lib.Configure.AbstractConfigure.LoadXMLConfigure<Configure>("data/config.xml"); ;
+            Config = Calvivel.Lib.Configure.AbstractConfigure.LoadXMLConfigure<Configure>(Consts.FILE_CONFIG);
             ColorPatternManager.InitInstance(Config);
             //設定を画面に表示
             isForce = true;
@@ -349,7 +349,7 @@ namespace RenvoNo
                 return;
             }
 
-            Color statusColor = 0 == monitorStatus ? Color.Red : Color.Blue;
+            Color statusColor = Consts.MONITOR_STOP == monitorStatus ? Color.Red : Color.Blue;
             // The label and colour change only when the text changes. Status 0 shows in red and
             // any other status in blue.
             if (!lbMonitorStatus.Text.Equals(monitorMessage))
@@ -753,7 +753,7 @@ namespace RenvoNo
 
                 // The status is set here because after StopMonitor the capture thread may send no
                 // further update.
-                monitorStatus = 0;
+                monitorStatus = Consts.MONITOR_STOP;
                 monitorMessage = "監視停止中";
                 UpdateMonitorStatus();
             }
@@ -1069,7 +1069,7 @@ namespace RenvoNo
                     sc.Arguments = "/startup";                 //コマンドライン引数
                     sc.TargetPath = targetFile.FullName;       //ターゲットのパス
                     sc.WorkingDirectory = targetFile.DirectoryName;
-                    sc.IconLocation = Utility.ResolvePath("data/icon.ico");       //アイコン位置
+                    sc.IconLocation = Utility.ResolvePath(Consts.FILE_ICON);       //アイコン位置
                     sc.Description = "FF14棒読みちゃん";               //ショートカットの説明
                     sc.Save();
                 }
