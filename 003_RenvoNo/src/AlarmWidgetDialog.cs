@@ -212,7 +212,6 @@ namespace RenvoNo
         /// </summary>
         private void SetVisible(bool isVisible)
         {
-            MethodInvoker mi = null;
             try
             {
                 if (this.IsDisposed)
@@ -221,14 +220,10 @@ namespace RenvoNo
                 }
                 if (this.InvokeRequired)
                 {
-                    if (mi == null)
+                    this.Invoke((MethodInvoker)delegate()
                     {
-                        mi = delegate()
-                        {
-                            SetVisible(isVisible);
-                        };
-                    }
-                    this.Invoke(mi);
+                        SetVisible(isVisible);
+                    });
                     return;
                 }
                 this.Visible = isVisible;
@@ -267,7 +262,6 @@ namespace RenvoNo
         /// </summary>
         public void SetOpacity(int opacity)
         {
-            MethodInvoker mi = null;
             try
             {
                 if (this.IsDisposed)
@@ -276,14 +270,10 @@ namespace RenvoNo
                 }
                 if (this.InvokeRequired)
                 {
-                    if (mi == null)
+                    this.Invoke((MethodInvoker)delegate()
                     {
-                        mi = delegate()
-                        {
-                            SetOpacity(opacity);
-                        };
-                    }
-                    this.Invoke(mi);
+                        SetOpacity(opacity);
+                    });
                     return;
                 }
                 this.Opacity = (double)opacity / 100.0f;
@@ -409,18 +399,12 @@ namespace RenvoNo
         /// </summary>
         private void UpdateView()
         {
-            MethodInvoker mi = null;
-
             if (this.InvokeRequired)
             {
-                if (mi == null)
+                this.Invoke((MethodInvoker)delegate()
                 {
-                    mi = delegate()
-                    {
-                        UpdateView();
-                    };
-                }
-                this.Invoke(mi);
+                    UpdateView();
+                });
                 return;
             }
 
