@@ -188,19 +188,19 @@ namespace RenvoNo
         /// </summary>
         private void CheckVisible()
         {
-            bool isVisibleStatus = false;
+            bool isActive = false;
             Process pLastActive = Utility.GetActiveProcess();
             Process pMe = Process.GetCurrentProcess();
-            Process pGame = (MemoryMonitor.Instance.GetProcess());
+            Process pGame = MemoryMonitor.Instance.GetProcess();
             if (pLastActive != null)
             {
                 if ((pMe != null && pLastActive.Id == pMe.Id) ||
                     (pGame != null && pLastActive.Id == pGame.Id))
                 {
-                    isVisibleStatus = true;
+                    isActive = true;
                 }
             }
-            bool isVisible = (isVisibleStatus && this.isVisibleStatus);
+            bool isVisible = (isActive && this.isVisibleStatus);
 
             SetVisible(isVisible);
         }
@@ -859,23 +859,23 @@ namespace RenvoNo
                 fontTitle.Dispose();
                 brushTitle.Dispose();
 
-                Brush brushText = new SolidBrush(ColorPatternManager.Instance.GetColorPattern().CommandWidgetTextBackColor);
-                Brush brushTextBack = new SolidBrush(ColorPatternManager.Instance.GetColorPattern().CommandWidgetTextColor);
+                Brush brushTextBack = new SolidBrush(ColorPatternManager.Instance.GetColorPattern().CommandWidgetTextBackColor);
+                Brush brushText = new SolidBrush(ColorPatternManager.Instance.GetColorPattern().CommandWidgetTextColor);
                 Font fontText = new Font(this.Font.FontFamily, 9, FontStyle.Bold);
 
                 Rectangle rectBack = new Rectangle(22, baseY + 22 + 2, 222, 20);
-                g.FillRectangle(brushText, rectBack);
+                g.FillRectangle(brushTextBack, rectBack);
 
                 g.DrawString(
                     (this.viewText == null || "".Equals(this.viewText) ? "-" : this.viewText),
                     fontText,
-                    brushTextBack,
+                    brushText,
                     new RectangleF(rectBack.X, rectBack.Y + 1, rectBack.Width, rectBack.Height),
                     sf
                     );
                 fontText.Dispose();
-                brushTextBack.Dispose();
                 brushText.Dispose();
+                brushTextBack.Dispose();
 
                 sf.Dispose();
 
