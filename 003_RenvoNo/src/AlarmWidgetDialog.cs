@@ -384,7 +384,7 @@ namespace RenvoNo
                 {
                     e.Graphics.DrawImage(
                     bmpBuf,
-                    new RectangleF(0f, 0f, (float)bmpBuf.Width * (float)scale / 100f, (float)bmpBuf.Height * (float)scale / 100f),
+                    new RectangleF(0f, 0f, (float)bmpBuf.Width * scale / 100f, (float)bmpBuf.Height * scale / 100f),
                     new RectangleF(0f, 0f, bmpBuf.Width, bmpBuf.Height),
                     GraphicsUnit.Pixel);
                 }

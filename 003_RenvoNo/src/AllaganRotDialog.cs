@@ -286,9 +286,9 @@ namespace RenvoNo
                 else
                 {
                     e.Graphics.DrawImage(
-                        (Image)this.bmpBuf,
-                        new RectangleF(0.0F, 0.0F, (float)this.bmpBuf.Width * (float)this.scale / 100.0F, (float)this.bmpBuf.Height * (float)this.scale / 100.0F),
-                        new RectangleF(0.0F, 0.0F, (float)this.bmpBuf.Width, (float)this.bmpBuf.Height),
+                        this.bmpBuf,
+                        new RectangleF(0.0F, 0.0F, (float)this.bmpBuf.Width * this.scale / 100.0F, (float)this.bmpBuf.Height * this.scale / 100.0F),
+                        new RectangleF(0.0F, 0.0F, this.bmpBuf.Width, this.bmpBuf.Height),
                         GraphicsUnit.Pixel);
                 }
             }
