@@ -228,7 +228,7 @@ namespace RenvoNo
                 }
                 this.Visible = isVisible;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -278,7 +278,7 @@ namespace RenvoNo
                 }
                 this.Opacity = (double)opacity / 100.0f;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
