@@ -414,8 +414,8 @@ namespace RenvoNo
                 // This trimming stays set for every cell below, so long names end in an ellipsis.
                 strFormat.Trimming = StringTrimming.EllipsisCharacter;
 
-                Brush otherPartyHPColorBrush = new SolidBrush(ColorPatternManager.Instance.GetColorPattern().AllaganRotStatusLot);
-                Brush selfPartyHPColorBrush = new SolidBrush(ColorPatternManager.Instance.GetColorPattern().AllaganRotStatusRegist);
+                Brush lotBrush = new SolidBrush(ColorPatternManager.Instance.GetColorPattern().AllaganRotStatusLot);
+                Brush antiBrush = new SolidBrush(ColorPatternManager.Instance.GetColorPattern().AllaganRotStatusRegist);
                 for (int i = 0; i < statusList.Count; i++)
                 {
                     // Rows are 20 px apart starting at y = 26. Row 7 starts at 166, the last row
@@ -445,7 +445,7 @@ namespace RenvoNo
                         // ロット時間内
                         long remainTime = (data.RotTime - nowSec);
                         remainTimeStr = "ロット[" + remainTime + "s]";
-                        remainTimeBrush = otherPartyHPColorBrush;
+                        remainTimeBrush = lotBrush;
                     }
                     else if (data.AntiBodyRotTime > 0
                         && data.AntiBodyRotTime - nowSec >= 0)
@@ -453,7 +453,7 @@ namespace RenvoNo
                         // 抗体ロット時間内
                         long remainTime = (data.AntiBodyRotTime - nowSec);
                         remainTimeStr = "抗体[" + remainTime + "s]";
-                        remainTimeBrush = selfPartyHPColorBrush;
+                        remainTimeBrush = antiBrush;
                     }
                     else
                     {
@@ -472,8 +472,8 @@ namespace RenvoNo
                         g.DrawLine(borderPen, 2, posY + 18, 248, posY + 18);
                     }
                 }
-                selfPartyHPColorBrush.Dispose();
-                otherPartyHPColorBrush.Dispose();
+                antiBrush.Dispose();
+                lotBrush.Dispose();
 
                 // ステータス表示部枠
                 g.DrawRectangle(borderPen, statusRect);
