@@ -85,24 +85,24 @@ namespace RenvoNo
         /// </summary>
         private void CheckVisible()
         {
-            var b = false;
-            var p = Utility.GetActiveProcess();
-            var p1 = System.Diagnostics.Process.GetCurrentProcess();
-            var p2 = MemoryMonitor.Instance.GetProcess();
-            if (p != null)
+            var isActive = false;
+            var activeProcess = Utility.GetActiveProcess();
+            var selfProcess = System.Diagnostics.Process.GetCurrentProcess();
+            var gameProcess = MemoryMonitor.Instance.GetProcess();
+            if (activeProcess != null)
             {
-                if ((p1 != null) && (p.Id == p1.Id))
+                if ((selfProcess != null) && (activeProcess.Id == selfProcess.Id))
                 {
-                    b = true;
+                    isActive = true;
                 }
-                if ((p2 != null) && (p.Id == p2.Id))
+                if ((gameProcess != null) && (activeProcess.Id == gameProcess.Id))
                 {
-                    b = true;
+                    isActive = true;
                 }
             }
-            var i = b && isVisibleStatus;
+            var isVisible = isActive && isVisibleStatus;
 
-            this.SetVisible(i);
+            this.SetVisible(isVisible);
         }
         private void SetVisible(bool isVisible)
         {
