@@ -161,15 +161,15 @@ namespace RenvoNo {
 
                     AllaganRotStatusData entry = statusList[i];
 
-                    string name = entry.RollName;
+                    string roll = entry.RollName;
                     // The value "対象外" is shown as "－" in the 20 px role column.
                     if ("対象外".Equals(entry.RollName)) {
-                        name = "－";
+                        roll = "－";
                     }
 
                     // ロール
                     sf.Alignment = StringAlignment.Center;
-                    g.DrawString(name, Font, fontBrush, new Rectangle(2, offsetY1 + 2, 20, 16), sf);
+                    g.DrawString(roll, Font, fontBrush, new Rectangle(2, offsetY1 + 2, 20, 16), sf);
 
                     // キャラ名
                     sf.Alignment = StringAlignment.Near;
