@@ -25,7 +25,7 @@ namespace RenvoNo
         {
             // TargetTime is epoch seconds; 9 hours are added, so 1700000000 shows as the time of
             // 1700032400.
-            return Utility.EpochToDateTime(this.TargetTime + 9 * 60 * 60).ToString("[MM/dd HH:mm:ss]") + " " + this.Name;
+            return Utility.EpochToDateTime(this.TargetTime + Consts.GMT_DIFF_SEC).ToString("[MM/dd HH:mm:ss]") + " " + this.Name;
         }
     }
 }
