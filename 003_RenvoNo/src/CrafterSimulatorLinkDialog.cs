@@ -663,11 +663,11 @@ namespace RenvoNo
         }
 
         // クラフト完了
-        private void CompleteCraft(int flag)
+        private void CompleteCraft(int result)
         {
             CraftLinkData craftLinkData = new CraftLinkData();
             craftLinkData.DataType = Consts.LINKDATATYPE_CRAFT_COMPLETE;
-            craftLinkData.Data["result"] = flag.ToString();
+            craftLinkData.Data["result"] = result.ToString();
             lock (this.dataQueue)
             {
                 this.dataQueue.Enqueue(craftLinkData);
