@@ -638,7 +638,7 @@ namespace RenvoNo
         private void StartCraft(String msg)
         {
             // \ee\82\bb　掃除するやつ
-            byte[] haifun = { (byte)238, (byte)130, (byte)187 };
+            byte[] haifun = { 238, 130, 187 };
             String sHaifun = Encoding.UTF8.GetString(haifun);
             
             Match startMatch = Regex.Match(msg, "は(.*?)の製作を開始した。$");
