@@ -205,10 +205,10 @@ namespace RenvoNo
             string id = "";
             // Beyond the general checks, this requires a non-empty id attribute on the root info
             // element.
-            XmlNode nameNode = dom.SelectSingleNode(@"/info");
-            if (nameNode == null)
+            XmlNode infoNode = dom.SelectSingleNode(@"/info");
+            if (infoNode == null)
                 throw new Exception("アラーム構成が不正です。");
-            id = nameNode.GetNodeAttrValue("id");
+            id = infoNode.GetNodeAttrValue("id");
             if (id == null || "".Equals(id))
                 throw new Exception("アラーム構成が不正です。");
 
