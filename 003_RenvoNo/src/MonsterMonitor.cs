@@ -184,7 +184,7 @@ namespace RenvoNo
         /// <summary>
         /// Writes to the first open MainForm and does nothing if none is open.
         /// </summary>
-        private void ShowDebug0(List<ActorItem> pcList) {
+        private void ShowDebug0(List<ActorItem> actorList) {
             MainForm mf = null;
             foreach (Form form in Application.OpenForms)
             {
@@ -196,10 +196,10 @@ namespace RenvoNo
             }
             if (mf == null) { return; }
             mf.DEBUG_AddPTLog("*********************** START DEBUG STATUS at " + DateTime.Now.ToString());
-            mf.DEBUG_AddPTLog("Member Count: " + pcList.Count);
-            for (var i = 0; i < pcList.Count; i++)
+            mf.DEBUG_AddPTLog("Member Count: " + actorList.Count);
+            for (var i = 0; i < actorList.Count; i++)
             {
-                var actor = pcList[i];
+                var actor = actorList[i];
                 mf.DEBUG_AddPTLog(i + " : " + actor.Name);
                 mf.DEBUG_AddPTLog("HP : " + actor.HPCurrent + " / " + actor.HPMax);
                 mf.DEBUG_AddPTLog("MP : " + actor.MPCurrent + " / " + actor.MPMax);
