@@ -1,8 +1,6 @@
 using Sharlayan.Core;
-using Sharlayan.Models.ReadResults;
 using System;
 using System.Collections.Generic;
-using static RenvoNo.EntityPopManager;
 
 namespace RenvoNo
 {
