@@ -2,10 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
-using System.Xml.XPath;
-using System.Xml.Schema;
-using Sharlayan;
-using System.Collections.Concurrent;
 
 namespace RenvoNo
 {

@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.IO;
 using System.Xml;
-using System.Xml.XPath;
-using Newtonsoft.Json;
-using System.Security.Cryptography;
 
 namespace RenvoNo
 {

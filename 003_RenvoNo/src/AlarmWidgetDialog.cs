@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.Xml;
 using System.Diagnostics;
 using RenvoNo.Properties;
-using System.Threading;
-using System.Web;
 
 namespace RenvoNo
 {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Timers;
-using System.Threading;
-using System.Drawing.Drawing2D;
 
 namespace RenvoNo
 {
