@@ -7,9 +7,6 @@ namespace RenvoNo
     /// </summary>
     public class CraftData
     {
-        /// <summary>
-        /// The Normal and Easy counters split each NQ, HQ and NG total by the same two kinds.
-        /// </summary>
         public string Name { get; set; }
 
         /// <summary>
@@ -17,6 +14,9 @@ namespace RenvoNo
         /// </summary>
         public int Count { get; set; }
 
+        /// <summary>
+        /// The Normal and Easy counters split each NQ, HQ and NG total by the same two kinds.
+        /// </summary>
         public int CountNormal { get; set; }
 
         public int CountEasy { get; set; }
