@@ -123,7 +123,7 @@ namespace RenvoNo
 
             //  ステータス更新タイマーを稼働させる
             updateMonitorStatusTimer = new System.Timers.Timer();
-            updateMonitorStatusTimer.Interval = 100;
+            updateMonitorStatusTimer.Interval = FORCE_UPDATE_INTERVAL;
             updateMonitorStatusTimer.Elapsed += new System.Timers.ElapsedEventHandler(updateMonitorStatusTimer_Elapsed);
             updateMonitorStatusTimer.Enabled = true;
         }
