@@ -23,9 +23,8 @@ namespace RenvoNo
             if (!MemoryMonitor.Instance.MemoryPositions.ContainsKey("CHARMAP")) { return; }
             try
             {
-                IntPtr enmityPtr = IntPtr.Zero;
                 // The enmity table is read 4652 bytes past the CHARMAP address.
-                enmityPtr = (IntPtr)MemoryMonitor.Instance.MemoryPositions["CHARMAP"].GetAddress() + 4652;
+                IntPtr enmityPtr = (IntPtr)MemoryMonitor.Instance.MemoryPositions["CHARMAP"].GetAddress() + 4652;
                 var list = new List<EnmityEntry>();
                 var result = new TargetInfo();
                 // Without the TARGET position no event is sent at all.
