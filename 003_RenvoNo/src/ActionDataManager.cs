@@ -27,12 +27,12 @@ namespace RenvoNo
             LoadActionData();
         }
 
-        public ActionData GetActionDataFromName(string text)
+        public ActionData GetActionDataFromName(string name)
         {
             ActionData ret = null;
             // Returns null for an unknown name. Lookup is by exact, case-sensitive name.
-            if (actionDataMap.ContainsKey(text))
-                ret = actionDataMap[text];
+            if (actionDataMap.ContainsKey(name))
+                ret = actionDataMap[name];
             return ret;
         }
 
@@ -43,14 +43,14 @@ namespace RenvoNo
             // message.
             if (!File.Exists("data/action.dat"))
                 return;
-            List<string[]> lt = Utility.LoadTSVByArray("data/action.dat", 13);
-            if (lt == null)
+            List<string[]> rows = Utility.LoadTSVByArray("data/action.dat", 13);
+            if (rows == null)
             {
                 MessageBox.Show("アクション定義ファイルの読み込みに失敗しました。", "エラー", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
 
-            foreach (string[] item in lt)
+            foreach (string[] item in rows)
             {
                 // Rows without exactly 13 columns, or whose id starts with "#", are skipped;
                 // int.Parse throws on a non-numeric id, which aborts the whole load.
@@ -83,8 +83,8 @@ namespace RenvoNo
             {
                 // Combo links are resolved only after every row is in the map, so a row may refer
                 // to a skill listed later in the file. Names not in the map are dropped.
-                string[] sarr = ad.ComboFromListStr.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
-                foreach (string s in sarr)
+                string[] comboNames = ad.ComboFromListStr.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
+                foreach (string s in comboNames)
                 {
                     if (!"".Equals(s) && actionDataMap.ContainsKey(s))
                         ad.ComboFromList.Add(actionDataMap[s]);
