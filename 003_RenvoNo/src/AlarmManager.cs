@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.IO;
 using System.Xml;
-using System.Xml.XPath;
-using Newtonsoft.Json;
-using System.Security.Cryptography;
 
 namespace RenvoNo
 {
@@ -205,10 +201,10 @@ namespace RenvoNo
             string id = "";
             // Beyond the general checks, this requires a non-empty id attribute on the root info
             // element.
-            XmlNode nameNode = dom.SelectSingleNode(@"/info");
-            if (nameNode == null)
+            XmlNode infoNode = dom.SelectSingleNode(@"/info");
+            if (infoNode == null)
                 throw new Exception("アラーム構成が不正です。");
-            id = nameNode.GetNodeAttrValue("id");
+            id = infoNode.GetNodeAttrValue("id");
             if (id == null || "".Equals(id))
                 throw new Exception("アラーム構成が不正です。");
 

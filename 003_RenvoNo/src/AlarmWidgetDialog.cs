@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.Xml;
 using System.Diagnostics;
 using RenvoNo.Properties;
-using System.Threading;
-using System.Web;
 
 namespace RenvoNo
 {
@@ -188,19 +185,19 @@ namespace RenvoNo
         /// </summary>
         private void CheckVisible()
         {
-            bool isVisibleStatus = false;
+            bool isActive = false;
             Process pLastActive = Utility.GetActiveProcess();
             Process pMe = Process.GetCurrentProcess();
-            Process pGame = (MemoryMonitor.Instance.GetProcess());
+            Process pGame = MemoryMonitor.Instance.GetProcess();
             if (pLastActive != null)
             {
                 if ((pMe != null && pLastActive.Id == pMe.Id) ||
                     (pGame != null && pLastActive.Id == pGame.Id))
                 {
-                    isVisibleStatus = true;
+                    isActive = true;
                 }
             }
-            bool isVisible = (isVisibleStatus && this.isVisibleStatus);
+            bool isVisible = (isActive && this.isVisibleStatus);
 
             SetVisible(isVisible);
         }
@@ -212,7 +209,6 @@ namespace RenvoNo
         /// </summary>
         private void SetVisible(bool isVisible)
         {
-            MethodInvoker mi = null;
             try
             {
                 if (this.IsDisposed)
@@ -221,19 +217,15 @@ namespace RenvoNo
                 }
                 if (this.InvokeRequired)
                 {
-                    if (mi == null)
+                    this.Invoke((MethodInvoker)delegate()
                     {
-                        mi = delegate()
-                        {
-                            SetVisible(isVisible);
-                        };
-                    }
-                    this.Invoke(mi);
+                        SetVisible(isVisible);
+                    });
                     return;
                 }
                 this.Visible = isVisible;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -267,7 +259,6 @@ namespace RenvoNo
         /// </summary>
         public void SetOpacity(int opacity)
         {
-            MethodInvoker mi = null;
             try
             {
                 if (this.IsDisposed)
@@ -276,19 +267,15 @@ namespace RenvoNo
                 }
                 if (this.InvokeRequired)
                 {
-                    if (mi == null)
+                    this.Invoke((MethodInvoker)delegate()
                     {
-                        mi = delegate()
-                        {
-                            SetOpacity(opacity);
-                        };
-                    }
-                    this.Invoke(mi);
+                        SetOpacity(opacity);
+                    });
                     return;
                 }
                 this.Opacity = (double)opacity / 100.0f;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -394,7 +381,7 @@ namespace RenvoNo
                 {
                     e.Graphics.DrawImage(
                     bmpBuf,
-                    new RectangleF(0f, 0f, (float)bmpBuf.Width * (float)scale / 100f, (float)bmpBuf.Height * (float)scale / 100f),
+                    new RectangleF(0f, 0f, (float)bmpBuf.Width * scale / 100f, (float)bmpBuf.Height * scale / 100f),
                     new RectangleF(0f, 0f, bmpBuf.Width, bmpBuf.Height),
                     GraphicsUnit.Pixel);
                 }
@@ -409,18 +396,12 @@ namespace RenvoNo
         /// </summary>
         private void UpdateView()
         {
-            MethodInvoker mi = null;
-
             if (this.InvokeRequired)
             {
-                if (mi == null)
+                this.Invoke((MethodInvoker)delegate()
                 {
-                    mi = delegate()
-                    {
-                        UpdateView();
-                    };
-                }
-                this.Invoke(mi);
+                    UpdateView();
+                });
                 return;
             }
 
@@ -875,23 +856,23 @@ namespace RenvoNo
                 fontTitle.Dispose();
                 brushTitle.Dispose();
 
-                Brush brushText = new SolidBrush(ColorPatternManager.Instance.GetColorPattern().CommandWidgetTextBackColor);
-                Brush brushTextBack = new SolidBrush(ColorPatternManager.Instance.GetColorPattern().CommandWidgetTextColor);
+                Brush brushTextBack = new SolidBrush(ColorPatternManager.Instance.GetColorPattern().CommandWidgetTextBackColor);
+                Brush brushText = new SolidBrush(ColorPatternManager.Instance.GetColorPattern().CommandWidgetTextColor);
                 Font fontText = new Font(this.Font.FontFamily, 9, FontStyle.Bold);
 
                 Rectangle rectBack = new Rectangle(22, baseY + 22 + 2, 222, 20);
-                g.FillRectangle(brushText, rectBack);
+                g.FillRectangle(brushTextBack, rectBack);
 
                 g.DrawString(
                     (this.viewText == null || "".Equals(this.viewText) ? "-" : this.viewText),
                     fontText,
-                    brushTextBack,
+                    brushText,
                     new RectangleF(rectBack.X, rectBack.Y + 1, rectBack.Width, rectBack.Height),
                     sf
                     );
                 fontText.Dispose();
-                brushTextBack.Dispose();
                 brushText.Dispose();
+                brushTextBack.Dispose();
 
                 sf.Dispose();
 

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Timers;
-using System.Threading;
-using System.Drawing.Drawing2D;
 
 namespace RenvoNo
 {
@@ -125,7 +123,7 @@ namespace RenvoNo
 
             //  ステータス更新タイマーを稼働させる
             updateMonitorStatusTimer = new System.Timers.Timer();
-            updateMonitorStatusTimer.Interval = 100;
+            updateMonitorStatusTimer.Interval = FORCE_UPDATE_INTERVAL;
             updateMonitorStatusTimer.Elapsed += new System.Timers.ElapsedEventHandler(updateMonitorStatusTimer_Elapsed);
             updateMonitorStatusTimer.Enabled = true;
         }
@@ -286,9 +284,9 @@ namespace RenvoNo
                 else
                 {
                     e.Graphics.DrawImage(
-                        (Image)this.bmpBuf,
-                        new RectangleF(0.0F, 0.0F, (float)this.bmpBuf.Width * (float)this.scale / 100.0F, (float)this.bmpBuf.Height * (float)this.scale / 100.0F),
-                        new RectangleF(0.0F, 0.0F, (float)this.bmpBuf.Width, (float)this.bmpBuf.Height),
+                        this.bmpBuf,
+                        new RectangleF(0.0F, 0.0F, (float)this.bmpBuf.Width * this.scale / 100.0F, (float)this.bmpBuf.Height * this.scale / 100.0F),
+                        new RectangleF(0.0F, 0.0F, this.bmpBuf.Width, this.bmpBuf.Height),
                         GraphicsUnit.Pixel);
                 }
             }
@@ -394,14 +392,14 @@ namespace RenvoNo
                 Brush normalTextBrush = new SolidBrush(ColorPatternManager.Instance.GetColorPattern().DefaultText);
 
                 // タイトル部
-                Rectangle tituleRect = new Rectangle(0, 0, 250, 20);
-                g.FillRectangle(bkBrush, tituleRect);
-                g.DrawRectangle(borderPen, tituleRect);
+                Rectangle titleRect = new Rectangle(0, 0, 250, 20);
+                g.FillRectangle(bkBrush, titleRect);
+                g.DrawRectangle(borderPen, titleRect);
 
                 StringFormat strFormat = new StringFormat();
                 strFormat.Alignment = StringAlignment.Center;
                 strFormat.LineAlignment = StringAlignment.Center;
-                g.DrawString("[ Allagan Rot Helper ]", titleFont, normalTextBrush, new Rectangle(tituleRect.X, tituleRect.Y + 1, tituleRect.Width, tituleRect.Height), strFormat);
+                g.DrawString("[ Allagan Rot Helper ]", titleFont, normalTextBrush, new Rectangle(titleRect.X, titleRect.Y + 1, titleRect.Width, titleRect.Height), strFormat);
 
                 // ステータス表示部枠
                 Rectangle statusRect = new Rectangle(0, 24, 250, 20 * 8 + 4);
@@ -414,8 +412,8 @@ namespace RenvoNo
                 // This trimming stays set for every cell below, so long names end in an ellipsis.
                 strFormat.Trimming = StringTrimming.EllipsisCharacter;
 
-                Brush otherPartyHPColorBrush = new SolidBrush(ColorPatternManager.Instance.GetColorPattern().AllaganRotStatusLot);
-                Brush selfPartyHPColorBrush = new SolidBrush(ColorPatternManager.Instance.GetColorPattern().AllaganRotStatusRegist);
+                Brush lotBrush = new SolidBrush(ColorPatternManager.Instance.GetColorPattern().AllaganRotStatusLot);
+                Brush antiBrush = new SolidBrush(ColorPatternManager.Instance.GetColorPattern().AllaganRotStatusRegist);
                 for (int i = 0; i < statusList.Count; i++)
                 {
                     // Rows are 20 px apart starting at y = 26. Row 7 starts at 166, the last row
@@ -445,7 +443,7 @@ namespace RenvoNo
                         // ロット時間内
                         long remainTime = (data.RotTime - nowSec);
                         remainTimeStr = "ロット[" + remainTime + "s]";
-                        remainTimeBrush = otherPartyHPColorBrush;
+                        remainTimeBrush = lotBrush;
                     }
                     else if (data.AntiBodyRotTime > 0
                         && data.AntiBodyRotTime - nowSec >= 0)
@@ -453,7 +451,7 @@ namespace RenvoNo
                         // 抗体ロット時間内
                         long remainTime = (data.AntiBodyRotTime - nowSec);
                         remainTimeStr = "抗体[" + remainTime + "s]";
-                        remainTimeBrush = selfPartyHPColorBrush;
+                        remainTimeBrush = antiBrush;
                     }
                     else
                     {
@@ -472,8 +470,8 @@ namespace RenvoNo
                         g.DrawLine(borderPen, 2, posY + 18, 248, posY + 18);
                     }
                 }
-                selfPartyHPColorBrush.Dispose();
-                otherPartyHPColorBrush.Dispose();
+                antiBrush.Dispose();
+                lotBrush.Dispose();
 
                 // ステータス表示部枠
                 g.DrawRectangle(borderPen, statusRect);
