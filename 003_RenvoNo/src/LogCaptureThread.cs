@@ -382,10 +382,10 @@ namespace RenvoNo
 
             if (this.UpdateMonitorStatus != null)
             {
-                Dictionary<string, Object> al = new Dictionary<string, object>();
-                al["status"] = status;
-                al["message"] = message;
-                this.UpdateMonitorStatus(this, new GenericEventArgs(al));
+                Dictionary<string, Object> statusData = new Dictionary<string, object>();
+                statusData["status"] = status;
+                statusData["message"] = message;
+                this.UpdateMonitorStatus(this, new GenericEventArgs(statusData));
             }
         }
 
