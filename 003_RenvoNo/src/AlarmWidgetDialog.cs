@@ -740,7 +740,7 @@ namespace RenvoNo
 
                 // The bar is 220 pixels wide. At a scale of 0.75 the filled part is 165 wide; at 0
                 // no fill is drawn, so no zero-width brush is built.
-                gageWidth = (int)((double)rectGraphArea.Width * scale);
+                gageWidth = (int)(rectGraphArea.Width * scale);
 
                 if (gageWidth != 0)
                 {

@@ -545,7 +545,7 @@ namespace RenvoNo
                     return;
                 }
                 // Opacity takes 0.0 to 1.0, so a setting of 80 becomes 0.8.
-                this.Opacity = (double)opacity / 100.0;
+                this.Opacity = opacity / 100.0;
             }
             catch (Exception)
             {

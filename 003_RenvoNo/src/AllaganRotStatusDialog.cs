@@ -63,7 +63,7 @@ namespace RenvoNo
 
             // Opacity is a percentage, so 80 becomes 0.8. The IsDisposed check covers timer calls
             // that arrive after the form has closed.
-            if(!this.IsDisposed)this.Opacity = (double)opacity / 100.0;
+            if(!this.IsDisposed)this.Opacity = opacity / 100.0;
 
         }
         private void foregroundWindowCheckTimer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
