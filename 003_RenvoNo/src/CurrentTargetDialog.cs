@@ -370,14 +370,14 @@ namespace RenvoNo
                     Brush normalTextBrush = new SolidBrush(ColorPatternManager.Instance.GetColorPattern().DefaultText);
 
                     // タイトル部
-                    Rectangle tituleRect = new Rectangle(0, 0, 250, 20);
-                    g.FillRectangle(bkBrush, tituleRect);
-                    g.DrawRectangle(borderPen, tituleRect);
+                    Rectangle titleRect = new Rectangle(0, 0, 250, 20);
+                    g.FillRectangle(bkBrush, titleRect);
+                    g.DrawRectangle(borderPen, titleRect);
 
                     StringFormat strFormat = new StringFormat();
                     strFormat.Alignment = StringAlignment.Center;
                     strFormat.LineAlignment = StringAlignment.Center;
-                    g.DrawString("[ Current Target ]", font, normalTextBrush, new Rectangle(tituleRect.X, tituleRect.Y + 1, tituleRect.Width, tituleRect.Height), strFormat);
+                    g.DrawString("[ Current Target ]", font, normalTextBrush, new Rectangle(titleRect.X, titleRect.Y + 1, titleRect.Width, titleRect.Height), strFormat);
 
                     // 共通部分
                     Rectangle contentRect = new Rectangle(0, 24, 250, 40);
